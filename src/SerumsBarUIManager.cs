@@ -1,0 +1,10 @@
+using UnityEngine;
+
+using GameEnums;
+
+/// <summary>
+/// Present in the scene with no behaviour.
+/// </summary>
+public class SerumsBarUIManager : MonoBehaviour 
+{
+}
