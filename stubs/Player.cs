@@ -68,6 +68,7 @@ namespace UnityEngine
             Physics2D.Reset();
             Animator.Reset();
             Resources.Reset();
+            Prefabs.game = game;
             Camera.Reset();
             Purchasing.UnityPurchasing.storePays = false;
             Application.persistentDataPath = Path.GetFullPath(saveFolder ?? "save");
@@ -85,7 +86,11 @@ namespace UnityEngine
             }
         }
 
-        static void ResetStatics(Assembly game)
+        /// <summary>
+        /// Sets every static field of the game to its default, then runs each static initialiser
+        /// again (called through its code pointer: reflection will not run one twice).
+        /// </summary>
+        static unsafe void ResetStatics(Assembly game)
         {
             var types = new List<Type>();
             foreach (Type type in game.GetTypes())
@@ -107,7 +112,8 @@ namespace UnityEngine
             {
                 if (type.TypeInitializer != null)
                 {
-                    type.TypeInitializer.Invoke(null, null);
+                    var initialiser = (delegate*<void>)type.TypeInitializer.MethodHandle.GetFunctionPointer();
+                    initialiser();
                 }
             }
         }
