@@ -1,5 +1,16 @@
 // Stand-in for Unity's asset types (Sprite, AudioClip, Material) and Resources: a plain,
 // headless replacement written for this project. There is no art here: every asset is a blank.
+// A prefab is plain data: Resources/<path>.json, built once into an object tree kept outside the
+// scene.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+
 namespace UnityEngine
 {
     public sealed class Sprite : Object
@@ -32,12 +43,21 @@ namespace UnityEngine
 
     public static class Resources
     {
+        static readonly Dictionary<string, GameObject> _loaded = new Dictionary<string, GameObject>();
+
         /// <summary>
-        /// The prefab at Resources/path, kept outside the scene; null if there is none.
+        /// The prefab built from Resources/path.json, once, and kept outside the scene; null if
+        /// there is no such file.
         /// </summary>
         public static T Load<T>(string path) where T : Object
         {
-            return null;
+            if (!_loaded.TryGetValue(path, out GameObject prefab))
+            {
+                string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
+                prefab = File.Exists(file) ? Prefabs.Build(Path.GetFileName(path), JsonNode.Parse(File.ReadAllText(file)).AsObject()) : null;
+                _loaded[path] = prefab;
+            }
+            return prefab as T;
         }
 
         /// <summary>
@@ -50,6 +70,150 @@ namespace UnityEngine
 
         internal static void Reset()
         {
+            _loaded.Clear();
+        }
+    }
+
+    /// <summary>
+    /// Builds a prefab from its JSON: its components by class name, each with the serialized
+    /// fields that differ from the defaults, and its children by name. Enum values are member
+    /// names and vectors arrays; a reference field names a child, or else points at the child
+    /// named as the field or at the object's own component of the field's type.
+    /// </summary>
+    static class Prefabs
+    {
+        internal static Assembly game;
+
+        internal static GameObject Build(string name, JsonObject json)
+        {
+            var root = new GameObject(name, true);
+            var references = new List<(Component, FieldInfo, JsonNode)>();
+            Fill(root, json, references);
+            foreach (var (component, field, value) in references)
+            {
+                field.SetValue(component, Reference(root, component, field, value));
+            }
+            return root;
+        }
+
+        static void Fill(GameObject obj, JsonObject json, List<(Component, FieldInfo, JsonNode)> references)
+        {
+            obj.activeSelf_ = json["active"]?.GetValue<bool>() ?? true;
+            obj.tag = (string)json["tag"] ?? obj.tag;
+            Transform t = obj.transform;
+            t.localPosition = json["localPosition"] is JsonNode p ? (Vector3)Convert(p, typeof(Vector3)) : t.localPosition;
+            t.localScale = json["localScale"] is JsonNode s ? (Vector3)Convert(s, typeof(Vector3)) : t.localScale;
+            t.localEulerAngles = json["localEulerAngles"] is JsonNode e ? (Vector3)Convert(e, typeof(Vector3)) : t.localEulerAngles;
+            if (json["sizeDelta"] is JsonNode size)
+            {
+                ((RectTransform)t).sizeDelta = (Vector2)Convert(size, typeof(Vector2));
+            }
+            foreach (var entry in json["components"]?.AsObject() ?? new JsonObject())
+            {
+                Type type = FindType(entry.Key);
+                Component component = type == typeof(RectTransform) ? t : obj.AddComponent(type);
+                List<FieldInfo> fields = Serialization.SerializedFields(type);
+                foreach (var value in entry.Value.AsObject())
+                {
+                    FieldInfo field = fields.Find(f => f.Name == value.Key || f.Name == "_" + value.Key)
+                        ?? throw new InvalidDataException(obj.name + ": " + entry.Key + " has no field " + value.Key);
+                    if (typeof(Object).IsAssignableFrom(field.FieldType))
+                    {
+                        references.Add((component, field, value.Value));
+                    }
+                    else
+                    {
+                        field.SetValue(component, Convert(value.Value, field.FieldType));
+                    }
+                }
+                foreach (FieldInfo field in fields)
+                {
+                    if (typeof(Component).IsAssignableFrom(field.FieldType) || field.FieldType == typeof(GameObject))
+                    {
+                        if (!entry.Value.AsObject().ContainsKey(field.Name))
+                        {
+                            references.Add((component, field, null));
+                        }
+                    }
+                }
+            }
+            foreach (var child in json["children"]?.AsObject() ?? new JsonObject())
+            {
+                var childObject = new GameObject(child.Key, true);
+                childObject.transform.SetParent(t, false);
+                Fill(childObject, child.Value.AsObject(), references);
+            }
+        }
+
+        static Object Reference(GameObject root, Component component, FieldInfo field, JsonNode value)
+        {
+            Transform named = Named(root.transform, value == null ? field.Name : (string)value);
+            if (named == null && value == null)
+            {
+                return field.FieldType == typeof(GameObject) ? null : component.gameObject.GetComponent(field.FieldType);
+            }
+            if (named == null)
+            {
+                throw new InvalidDataException(root.name + ": no child " + value);
+            }
+            return field.FieldType == typeof(GameObject) ? named.gameObject : named.gameObject.GetComponent(field.FieldType);
+        }
+
+        static Transform Named(Transform at, string name)
+        {
+            foreach (Transform child in at.children)
+            {
+                Transform found = child.name == name ? child : Named(child, name);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+
+        static Type FindType(string name)
+        {
+            foreach (Type type in game.GetTypes())
+            {
+                if (type.Name == name && typeof(Component).IsAssignableFrom(type))
+                {
+                    return type;
+                }
+            }
+            foreach (Type type in typeof(Object).Assembly.GetTypes())
+            {
+                if (type.Name == name && typeof(Component).IsAssignableFrom(type))
+                {
+                    return type;
+                }
+            }
+            throw new InvalidDataException("No component class " + name);
+        }
+
+        static object Convert(JsonNode value, Type type)
+        {
+            if (type.IsEnum)
+            {
+                return Enum.Parse(type, (string)value);
+            }
+            if (type == typeof(Vector2) || type == typeof(Vector3) || type == typeof(Color))
+            {
+                float[] n = value.AsArray().Select(v => v.GetValue<float>()).ToArray();
+                return type == typeof(Vector2) ? new Vector2(n[0], n[1])
+                    : type == typeof(Vector3) ? new Vector3(n[0], n[1], n.Length > 2 ? n[2] : 0)
+                    : (object)new Color(n[0], n[1], n[2], n.Length > 3 ? n[3] : 1);
+            }
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                var list = (IList)Activator.CreateInstance(type);
+                foreach (JsonNode item in value.AsArray())
+                {
+                    list.Add(Convert(item, type.GetGenericArguments()[0]));
+                }
+                return list;
+            }
+            return value.Deserialize(type);
         }
     }
 }

@@ -27,7 +27,7 @@ namespace UnityEngine
         /// <summary>
         /// How long a burst stays alive, in seconds of scaled time.
         /// </summary>
-        [SerializeField] internal float duration = 1;
+        [SerializeField] float _duration = 1;
         [SerializeField] float _startSize = 1;
         [SerializeField] float _startSpeed = 1;
         bool _playing;
@@ -58,7 +58,7 @@ namespace UnityEngine
 
         public bool IsAlive()
         {
-            return _playing && Time.time - _startTime < duration;
+            return _playing && Time.time - _startTime < _duration;
         }
 
         internal override void Activate()
