@@ -50,7 +50,7 @@ public class AreaManager : MonoBehaviour
 		EnemyManager.instance.CreateEnemyPool(EnemyManager.EnemyType.Health, 1);
 
 		// Load Upgrades
-		if (GameManager.instance.currentDifficulty != GameManager.Difficulty.Easy)
+		if (GameManager.instance.currentDifficulty != Constants.Difficulty.Normal)
 		{
 			StatusEffectManager.instance.PoolUpgradeEffects();
 
@@ -68,7 +68,7 @@ public class AreaManager : MonoBehaviour
 		ParticleManager.instance.CreateParticlePool(ParticleManager.ParticleType.Hearts, 1);
 		ParticleManager.instance.CreateParticlePool(ParticleManager.ParticleType.PowerReady, 1);
 
-		if (GameManager.instance.currentDifficulty != GameManager.Difficulty.Easy)
+		if (GameManager.instance.currentDifficulty != Constants.Difficulty.Normal)
 		{
 			ParticleManager.instance.CreateParticlePool(ParticleManager.ParticleType.TreasureExplosion, 1);
 		}

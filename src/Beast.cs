@@ -1257,8 +1257,7 @@ public abstract class Beast : MonoBehaviour
         // Flip the beast randomly whenever it changes directions
         if (_currentlyFacingSpawner != newSpawner && flipXOnAttack)
         {
-            // With the integer overload of Range the upper bound is exclusive, so this always
-            // yields 0 and picks the flipped scale.
+            // The integer overload of Range includes its upper bound, so this is a coin flip.
             gameObject.transform.localScale = EpicRandom.Range(0, 1) == 1 ? new Vector3(1f, 1f, 1f) : new Vector3(-1f, 1f, 1f);
         }
 

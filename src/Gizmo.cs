@@ -5,7 +5,7 @@ using UnityEngine;
 /// routes trigger contacts to them by tag.
 /// </summary>
 public class Gizmo : MonoBehaviour {
-    public ParticleManager.ParticleType _selfDestructParticle = ParticleManager.ParticleType.Blank;
+    public ParticleManager.ParticleType _selfDestructParticle = ParticleManager.ParticleType.None;
 
     public bool doesDestroySelfOnSpecial = false;
     public bool doesDestroySelfOnWaveEnd = false;
@@ -107,8 +107,8 @@ public class Gizmo : MonoBehaviour {
 
     #region Helpers
     private void CreateSelfDestructParticle() {
-        // Blank means no effect is spawned, and the item is still recycled by the caller.
-        if (_selfDestructParticle != ParticleManager.ParticleType.Blank) {
+        // None means no effect is spawned, and the item is still recycled by the caller.
+        if (_selfDestructParticle != ParticleManager.ParticleType.None) {
             GameObject particle = ParticleManager.instance.CreateParticleOnObject(_selfDestructParticle, gameObject, MapManager.MapLoader.High);
             MapManager.instance.ParentObjectToLoader(particle, MapManager.MapLoader.High, gameObject.transform.localPosition, Quaternion.identity, true, false);
         }

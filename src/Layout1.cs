@@ -124,14 +124,14 @@ public class Layout1Params : LayoutParams
     /// <summary>
     /// With a null offset, the base class default of zero is kept.
     /// </summary>
-    public Layout1Params(string details, Layout1.PlinkEmotion plinkEmotion = Layout1.PlinkEmotion.Neutral, Vector2? offsetPercentOfScreen = null, string continueText = Default_Continue_Text)
+    public Layout1Params(string details, Layout1.PlinkEmotion plinkEmotion = Layout1.PlinkEmotion.Neutral, Vector2? anchor = null, string message = Default_Continue_Text)
     {
         this.details = details;
-        this.continueText = continueText;
+        this.continueText = message;
 
-        if (offsetPercentOfScreen != null)
+        if (anchor != null)
         {
-            this.offsetPercentOfScreen = offsetPercentOfScreen.Value;
+            this.offsetPercentOfScreen = anchor.Value;
         }
         this.plinkEmotion = plinkEmotion;
     }

@@ -1,4 +1,4 @@
-using EpicUtils;
+using static EpicUtils;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;

@@ -73,7 +73,7 @@ public class SerumManager : MonoBehaviour
 		for (int j = 0; j < mutationIds.Length; j++)
 		{
 			object currentMutation = mutationIds.GetValue (j);
-			if ((Mutation.MutationId)(int)currentMutation == Mutation.MutationId.Empty)
+			if ((Mutation.MutId)(int)currentMutation == Mutation.MutId.Default)
 			{
 				continue; //Don't worry about empty ids
 			}

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using GameEnums;
-
 /// <summary>
 /// Present in the scene with no behaviour.
 /// </summary>

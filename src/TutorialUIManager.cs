@@ -143,7 +143,7 @@ public class TutorialUIManager : MonoBehaviour
         ShowNotification(0.8f, true, true, null, null, ArrowStyle.None, layoutStyle, layoutParams, tutorialCloseFunction, TutorialCloseMode.Click, true);
     }
 
-    public void ShowNotification(float gradientAlpha, bool tapWindowToClose, bool gradientBlocksRaycasts, GameObject focusObject, EpicButton tutorialCloseBtn, ArrowStyle arrowOrientation, LayoutStyle notificationLayoutStyle, LayoutParams notificationLayoutParams, CloseFunction tutorialCloseFunction, TutorialCloseMode tutorialCloseMode = TutorialCloseMode.Click, bool reparentFocusObject = true)
+    public void ShowNotification(float gradientAlpha, bool tapWindowToClose, bool gradientBlocksRaycasts, GameObject focusObject, EpicButton tutorialCloseBtn, ArrowStyle arrowOrientation, LayoutStyle notificationLayoutStyle, LayoutParams notificationLayoutParams = null, CloseFunction tutorialCloseFunction = null, TutorialCloseMode tutorialCloseMode = TutorialCloseMode.Click, bool reparentFocusObject = true)
     {
         Open();
 

@@ -102,7 +102,7 @@ public class WaveManager : MonoBehaviour {
             float delay = 0.6f;
 
             //Should be slower on the first wave in easy difficulty
-            if (currentWave == First_Wave && GameManager.instance.currentDifficulty == Constants.Difficulty.Easy && _currentSpawnedEnemies < enemiesToSpawnThisWave * 0.8f) {
+            if (currentWave == First_Wave && GameManager.instance.currentDifficulty == Constants.Difficulty.Normal && _currentSpawnedEnemies < enemiesToSpawnThisWave * 0.8f) {
                 delay = 0.7f;
 
                 // The divisor is 75% of the wave, so this fraction reaches 1.0 at 75% spawned and
@@ -159,7 +159,7 @@ public class WaveManager : MonoBehaviour {
     //Choose which of the 3 area types to bring the player to first
     public Area firstArea {
         get {
-            if (GameManager.instance.currentDifficulty == Constants.Difficulty.Easy) {
+            if (GameManager.instance.currentDifficulty == Constants.Difficulty.Normal) {
                 return AreaManager.instance.GetAreaById(Area.AreaId.BeastBinEasy);
             }
 
@@ -510,7 +510,7 @@ public class WaveManager : MonoBehaviour {
         if(currentWave != 0 && isAutoSpawn) {
             // Upgrades are offered on every non-Easy auto-spawn or when forced by debug; the roll
             // itself happens in AddRandomUpgrade.
-            if (GameManager.instance.currentDifficulty != Constants.Difficulty.Easy || EpicDebug.Force_EnemyUpgrade != null) {
+            if (GameManager.instance.currentDifficulty != Constants.Difficulty.Normal || EpicDebug.Force_EnemyUpgrade != null) {
                 enemyClass.AddRandomUpgrade();
             }
         }
@@ -624,7 +624,7 @@ public class WaveManager : MonoBehaviour {
     }
 
     private int GetNumberOfHealthBotsThisWave() {
-        if (currentWave == Final_Boss_Wave || (currentWave == 1 && GameManager.instance.currentDifficulty == Constants.Difficulty.Easy)) {
+        if (currentWave == Final_Boss_Wave || (currentWave == 1 && GameManager.instance.currentDifficulty == Constants.Difficulty.Normal)) {
             return 0;
         }
 
