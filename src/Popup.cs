@@ -44,10 +44,7 @@ public class Popup : MonoBehaviour
 
     }
 
-    /// <summary>
-    /// Unity never calls this name, because it is not OnDisable.
-    /// </summary>
-    protected virtual void OnDisble()
+    protected virtual void OnDisable()
     {
 
     }

@@ -15,8 +15,7 @@ public class PopupTextOnBackground : Popup
     }
 
     /// <summary>
-    /// Subscribes on enable; unsubscribing is in OnDisble, which Unity doesn't call, so handlers
-    /// can pile up each time the popup is reused.
+    /// Subscribes on enable and unsubscribes on disable, so a reused popup holds one handler.
     /// </summary>
     protected override void OnEnable()
     {
@@ -24,9 +23,9 @@ public class PopupTextOnBackground : Popup
         btnClose.onClick += ClickClose;
     }
 
-    protected override void OnDisble()
+    protected override void OnDisable()
     {
-        base.OnDisble();
+        base.OnDisable();
         btnClose.onClick -= ClickClose;
     }
 

@@ -20,6 +20,7 @@ public class SettingsUIManager : MonoBehaviour
     public EpicButton btnContinueEscape;
     public EpicButton btnGiveUp;
     public EpicButton btnExitBioBeasts;
+    public EpicButton btnDeleteSave;
 
     public static SettingsUIEvent onOpen;
     public static SettingsUIEvent onClickGiveUp;
@@ -48,6 +49,7 @@ public class SettingsUIManager : MonoBehaviour
         btnContinueEscape.onClick += ClickContinueEscape;
         btnGiveUp.onClick += ClickGiveUp;
         btnExitBioBeasts.onClick += ClickExitBioBeasts;
+        btnDeleteSave.onClick += ClickDeleteSave;
 
 
         OptionsUIManager.onClickSettings += HandleClick_Options_Settings;
@@ -106,6 +108,7 @@ public class SettingsUIManager : MonoBehaviour
             this.btnGiveUp.gameObject.SetActive(true);
             this.textWarning.gameObject.SetActive(false);
             this.btnExitBioBeasts.gameObject.SetActive(false);
+            this.btnDeleteSave.gameObject.SetActive(false);
         }
         else
         {
@@ -117,6 +120,7 @@ public class SettingsUIManager : MonoBehaviour
             this.btnGiveUp.gameObject.SetActive(false);
             this.textWarning.gameObject.SetActive(true);
             this.btnExitBioBeasts.gameObject.SetActive(true);
+            this.btnDeleteSave.gameObject.SetActive(true);
         }
 
         if (onOpen != null)
@@ -138,6 +142,14 @@ public class SettingsUIManager : MonoBehaviour
     void ClickExitBioBeasts(EpicButton btn)
     {
         ConfirmUIManager.instance.OpenQuitConfirm();
+    }
+
+    void ClickDeleteSave(EpicButton btn)
+    {
+        if (onClickDeleteSave != null)
+        {
+            onClickDeleteSave();
+        }
     }
 
     void ClickContinueEscape(EpicButton btn)

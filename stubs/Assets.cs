@@ -145,18 +145,27 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// A component or object of the tree: the child that the value names, else the child
+        /// named as the field, else the object's own component of the field's type. An asset
+        /// (a sprite, a clip) is a blank named by the value.
+        /// </summary>
         static Object Reference(GameObject root, Component component, FieldInfo field, JsonNode value)
         {
-            Transform named = Named(root.transform, value == null ? field.Name : (string)value);
-            if (named == null && value == null)
+            Type type = field.FieldType;
+            if (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type))
             {
-                return field.FieldType == typeof(GameObject) ? null : component.gameObject.GetComponent(field.FieldType);
+                var asset = (Object)Activator.CreateInstance(type, true);
+                asset.name = (string)value;
+                return asset;
             }
-            if (named == null)
+            Transform named = Named(root.transform, value == null ? field.Name : (string)value);
+            if (named == null && value != null)
             {
                 throw new InvalidDataException(root.name + ": no child " + value);
             }
-            return field.FieldType == typeof(GameObject) ? named.gameObject : named.gameObject.GetComponent(field.FieldType);
+            GameObject target = named == null ? component.gameObject : named.gameObject;
+            return type == typeof(GameObject) ? (named == null ? null : target) : target.GetComponent(type);
         }
 
         static Transform Named(Transform at, string name)

@@ -202,11 +202,15 @@ namespace UnityEngine
             keysDown.Clear();
         }
 
+        /// <summary>
+        /// Sends the message to the behaviours that are enabled and started when the phase
+        /// begins: one enabled during the phase gets it from the next frame on.
+        /// </summary>
         static void Broadcast(string message)
         {
-            foreach (MonoBehaviour mb in behaviours.ToArray())
+            foreach (MonoBehaviour mb in behaviours.FindAll(b => b.enableCalled && b.started))
             {
-                if (mb.enableCalled && mb.started && !mb.destroyed)
+                if (mb.enableCalled && !mb.destroyed)
                 {
                     SendMessage(mb, message);
                 }
@@ -294,6 +298,7 @@ namespace UnityEngine
             exceptions.Add(e);
             string where = new System.Diagnostics.StackTrace(e, false).GetFrame(0)?.GetMethod()?.DeclaringType?.Name;
             Print("Exception: " + e.GetType().Name + ": " + e.Message + (where == null ? "" : " (in " + where + ")"));
+            if (Environment.GetEnvironmentVariable("PLAYER_TRACE") != null) Print(e.ToString());
         }
 
         static void Invoke(MethodInfo method, object target, object[] args)
