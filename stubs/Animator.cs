@@ -2,7 +2,8 @@
 // the parameters that are set; nothing animates. A prefab's data may give it animation events by
 // state or trigger name: SetTrigger or Play of that name then calls each named method, after its
 // time in scaled seconds, on every MonoBehaviour of the Animator's object, as Unity's animation
-// events do; a name that has events replaces the events still pending from the one before.
+// events do (a method may have several times); a name that has events replaces the events still
+// pending from the one before.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -12,10 +13,10 @@ namespace UnityEngine
         static readonly List<Animator> _playing = new List<Animator>();
 
         /// <summary>
-        /// State or trigger name, then method name and its time in seconds.
+        /// State or trigger name, then method name and its times in seconds.
         /// </summary>
 #pragma warning disable 0649
-        [SerializeField] Dictionary<string, Dictionary<string, float>> _events;
+        [SerializeField] Dictionary<string, Dictionary<string, float[]>> _events;
 #pragma warning restore 0649
         readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
         readonly List<(float time, string method)> _pending = new List<(float, string)>();
@@ -48,14 +49,17 @@ namespace UnityEngine
 
         void Schedule(string name)
         {
-            if (_events == null || !_events.TryGetValue(name, out Dictionary<string, float> events) || !isActiveAndEnabled)
+            if (_events == null || !_events.TryGetValue(name, out Dictionary<string, float[]> events) || !isActiveAndEnabled)
             {
                 return;
             }
             _pending.Clear();
             foreach (var e in events)
             {
-                _pending.Add((Time.time + e.Value, e.Key));
+                foreach (float time in e.Value)
+                {
+                    _pending.Add((Time.time + time, e.Key));
+                }
             }
             _pending.Sort((a, b) => a.time.CompareTo(b.time));
             if (!_playing.Contains(this))

@@ -77,8 +77,9 @@ namespace UnityEngine
     /// <summary>
     /// Builds a prefab from its JSON: its components by class name, each with the serialized
     /// fields that differ from the defaults, and its children by name. Enum values are member
-    /// names and vectors arrays; a reference field names a child, or else points at the child
-    /// named as the field or at the object's own component of the field's type.
+    /// names, vectors arrays, a single value stands for an array of one; a reference field names a
+    /// child, or else points at the child named as the field or at the object's own component of
+    /// the field's type.
     /// </summary>
     static class Prefabs
     {
@@ -213,6 +214,16 @@ namespace UnityEngine
                     : type == typeof(Vector3) ? new Vector3(n[0], n[1], n.Length > 2 ? n[2] : 0)
                     : (object)new Color(n[0], n[1], n[2], n.Length > 3 ? n[3] : 1);
             }
+            if (type.IsArray)
+            {
+                JsonNode[] items = value is JsonArray array ? array.ToArray() : new[] { value };
+                var result = Array.CreateInstance(type.GetElementType(), items.Length);
+                for (int i = 0; i < items.Length; i++)
+                {
+                    result.SetValue(Convert(items[i], type.GetElementType()), i);
+                }
+                return result;
+            }
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
             {
                 var list = (IList)Activator.CreateInstance(type);
@@ -221,6 +232,15 @@ namespace UnityEngine
                     list.Add(Convert(item, type.GetGenericArguments()[0]));
                 }
                 return list;
+            }
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>))
+            {
+                var dictionary = (IDictionary)Activator.CreateInstance(type);
+                foreach (var entry in value.AsObject())
+                {
+                    dictionary[entry.Key] = Convert(entry.Value, type.GetGenericArguments()[1]);
+                }
+                return dictionary;
             }
             return value.Deserialize(type);
         }
