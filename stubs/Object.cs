@@ -213,7 +213,7 @@ namespace UnityEngine
                     return newList;
             }
             Type type = value.GetType();
-            if (type.IsPrimitive || type.IsEnum || type.Assembly == typeof(Object).Assembly)
+            if (type.IsValueType || type.Assembly == typeof(Object).Assembly || type.Assembly == typeof(object).Assembly)
             {
                 return value;
             }
