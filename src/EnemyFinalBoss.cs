@@ -308,7 +308,7 @@ public class EnemyFinalBoss : Enemy
                     // that mutation.
                     if (GameManager.instance.activeBeastClass.GetTotalMutationValue(Mutation.BehaviorType.MoreHealthBots) > 0)
                     {
-                        WaveManager.instance.SpawnEnemy(EnemyManager.EnemyType.Health);
+                        WaveManager.instance.SpawnEnemy(EnemyManager.EnemyType.Health, null, false);
                     }
                     break;
                 case LogicPhase.Final:
@@ -428,7 +428,7 @@ public class EnemyFinalBoss : Enemy
 
         if (_currentUniversalSpawnTime <= 0f)
         {
-            WaveManager.instance.SpawnEnemy(EpicRandom.GetRandomElementOfList(EnemyManager.instance.GetBossSpawnPool()));
+            WaveManager.instance.SpawnEnemy(EpicRandom.GetRandomElementOfList(EnemyManager.instance.GetBossSpawnPool()), null, false);
 
             switch (GameManager.instance.currentDifficulty)
             {

@@ -2,13 +2,14 @@ using System.Collections.Generic;
 using DigitalRuby.ThunderAndLightning;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// The start. Unity would load the game's objects from its scene, and there is none, so this
 /// creates one active object per scene object, with its component. It sets only the scene values
 /// that the engine's blank placeholders cannot give: the difficulty or serum of the buttons that
-/// carry one, the tutorial layouts in style order, the prefab fields, and the score text that
-/// popups find by name.
+/// carry one, the tutorial layouts in style order, the prefab fields, the score text that popups
+/// find by name, and the objects that need a second component or a given parent.
 /// </summary>
 public static class SceneBuilder
 {
@@ -68,6 +69,9 @@ public static class SceneBuilder
         gameOver.mutationBarIcon_GameOver = LoadPrefab("MutationBarIconGameOver");
 
         WaveOverUIManager waveOver = Create<WaveOverUIManager>(scene);
+        waveOver.btnMutateOption1 = CreateMutationButton(waveOver, "btnMutateOption1");
+        waveOver.btnMutateOption2 = CreateMutationButton(waveOver, "btnMutateOption2");
+        waveOver.btnMutateOption3 = CreateMutationButton(waveOver, "btnMutateOption3");
         waveOver.btnSerumHealth = CreateSerumButton(waveOver, "btnSerumHealth", Serum.SerumId.Heal);
         waveOver.btnSerumStrength = CreateSerumButton(waveOver, "btnSerumStrength", Serum.SerumId.Strength);
         waveOver.btnSerumReroll = CreateSerumButton(waveOver, "btnSerumReroll", Serum.SerumId.Reroll);
@@ -172,6 +176,14 @@ public static class SceneBuilder
         EpicButtonSerum button = CreateChild<EpicButtonSerum>(parent, name);
         button.serumId = serumId;
         return button;
+    }
+
+    /// <summary>
+    /// A mutation option shows its mutation's icon on an image of its own.
+    /// </summary>
+    static EpicButtonMutation CreateMutationButton(Component parent, string name)
+    {
+        return CreateChild<Image>(parent, name).gameObject.AddComponent<EpicButtonMutation>();
     }
 
     static GameObject LoadPrefab(string name)

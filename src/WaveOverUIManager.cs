@@ -342,10 +342,10 @@ public class WaveOverUIManager : MonoBehaviour
 
     public void UpdateSerumPanel()
     {
-        // Interactable is set straight from IsDisabled.
-        btnSerumHealth.interactable = btnSerumHealth.serum.IsDisabled();
-        btnSerumStrength.interactable = btnSerumStrength.serum.IsDisabled();
-        btnSerumReroll.interactable = btnSerumReroll.serum.IsDisabled();
+        // A serum that can't be used is not interactable, so a tap shows its error.
+        btnSerumHealth.interactable = !btnSerumHealth.serum.IsDisabled();
+        btnSerumStrength.interactable = !btnSerumStrength.serum.IsDisabled();
+        btnSerumReroll.interactable = !btnSerumReroll.serum.IsDisabled();
 
         textSerumHealth.text = EpicUtils.formatNumberWithCommas(btnSerumHealth.serum.inventoryCount);
         textSerumStrength.text = EpicUtils.formatNumberWithCommas(btnSerumStrength.serum.inventoryCount);

@@ -49,7 +49,7 @@ namespace UnityEngine
 
         void Schedule(string name)
         {
-            if (_events == null || !_events.TryGetValue(name, out Dictionary<string, float[]> events) || !isActiveAndEnabled)
+            if (_events == null || !_events.TryGetValue(name, out Dictionary<string, float[]> events) || !enabled || !gameObject.activeInHierarchy)
             {
                 return;
             }
