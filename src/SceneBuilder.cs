@@ -67,6 +67,7 @@ public static class SceneBuilder
 
         GameOverUIManager gameOver = Create<GameOverUIManager>(scene);
         gameOver.mutationBarIcon_GameOver = LoadPrefab("MutationBarIconGameOver");
+        gameOver.rectTransformFinalMutations = CreateChild<RectTransform>(gameOver, "rectTransformFinalMutations");
 
         WaveOverUIManager waveOver = Create<WaveOverUIManager>(scene);
         waveOver.btnMutateOption1 = CreateMutationButton(waveOver, "btnMutateOption1");
@@ -168,7 +169,7 @@ public static class SceneBuilder
     {
         GameObject obj = new GameObject(name);
         obj.transform.SetParent(parent.transform, false);
-        return obj.AddComponent<T>();
+        return obj.GetComponent<T>() ?? obj.AddComponent<T>();
     }
 
     static EpicButtonSerum CreateSerumButton(Component parent, string name, Serum.SerumId serumId)

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.Json.Nodes;
 using TMPro;
 using UnityEngine;
@@ -84,6 +85,126 @@ sealed class GameRun
         Player.Run(seconds);
     }
 
+    /// <summary>
+    /// A first start: Play leads straight into a BioHazard run on its breakout wave; the doors are
+    /// tapped open and the start dialogue read, up to its last part, which waits for an attack.
+    /// </summary>
+    public static GameRun StartFirstRun()
+    {
+        var run = new GameRun();
+        run.Tap("TitleUIManager/btnPlay", 6);
+        run.Tap("LoadingOverlayUIManager/btnTapToContinue", 3);
+        for (int part = 1; part < 6; part++)
+        {
+            run.Tap("TutorialUIManager/btnLayout", 3);
+        }
+        return run;
+    }
+
+    /// <summary>
+    /// A run from the hub, on a save in which a first game was played: BioHazard on Normal, as
+    /// beast select offers it, with the doors tapped open.
+    /// </summary>
+    public static GameRun StartPlayedRun(JsonObject save)
+    {
+        var run = new GameRun(save);
+        run.Tap("TitleUIManager/btnPlay", 4);
+        run.Tap("beastSelect_HIGH/btnPlay", 6);
+        run.Tap("LoadingOverlayUIManager/btnTapToContinue", 3);
+        return run;
+    }
+
+    /// <summary>
+    /// The breakout wave as the dialogue asks: the cell pieces in order, the power, then the
+    /// scientists, until wave 1 is on.
+    /// </summary>
+    public void BreakOut()
+    {
+        if (IsActive("loaderFocusObject/btnUpperLeft"))
+        {
+            Assert.True(Player.PointerDown(GameObject.Find("loaderFocusObject/btnUpperLeft")));
+            Player.Run(0.5f);
+        }
+        else
+        {
+            Key(KeyCode.F, 0.5f);
+        }
+        foreach (KeyCode key in new[] { KeyCode.J, KeyCode.V, KeyCode.N })
+        {
+            Key(key, 0.5f);
+        }
+        Key(KeyCode.F, 1);
+        Key(KeyCode.Space, 2);
+        FightUntil(() => WaveManager.instance.currentWave == 1, 20);
+    }
+
+    public static Beast beast { get { return GameManager.instance.activeBeastClass; } }
+
+    /// <summary>
+    /// The enemies on the map that can be hit, nearest to the beast first.
+    /// </summary>
+    public static Enemy[] Targets()
+    {
+        return GameObject.FindGameObjectsWithTag("Enemy").Select(e => e.GetComponent<Enemy>())
+            .Where(e => e.GetComponent<Collider2D>().enabled && e.health > 0)
+            .OrderBy(e => ((Vector2)e.transform.localPosition).magnitude).ToArray();
+    }
+
+    /// <summary>
+    /// The attack key of the lane a map position lies in.
+    /// </summary>
+    public static KeyCode LaneKey(Vector3 position)
+    {
+        return position.y >= 0 ? (position.x < 0 ? KeyCode.F : KeyCode.J) : (position.x < 0 ? KeyCode.V : KeyCode.N);
+    }
+
+    /// <summary>
+    /// Attacks the lane of the nearest enemy within reach every few frames until done, or for at
+    /// most the seconds.
+    /// </summary>
+    public void FightUntil(Func<bool> done, float seconds)
+    {
+        for (float time = 0; time < seconds && !done(); time += 0.15f)
+        {
+            Enemy[] targets = Targets();
+            if (targets.Length > 0 && ((Vector2)targets[0].transform.localPosition).magnitude < 5)
+            {
+                Player.PressKey(LaneKey(targets[0].transform.localPosition));
+            }
+            Player.Run(0.15f);
+        }
+        Assert.True(done(), "not done in " + seconds + " s");
+    }
+
+    /// <summary>
+    /// Runs frames until the condition holds, for at most the seconds.
+    /// </summary>
+    public static void WaitFor(Func<bool> done, float seconds)
+    {
+        for (float time = 0; time < seconds && !done(); time += Player.Frame_Seconds)
+        {
+            Player.RunFrame();
+        }
+        Assert.True(done(), "not so in " + seconds + " s");
+    }
+
+    /// <summary>
+    /// From the end of a wave to the wave-over screen's choices: the next area's doors tapped
+    /// open, and the mutation tutorial read if it shows.
+    /// </summary>
+    public void OpenNextWave()
+    {
+        WaitFor(() => IsActive("LoadingOverlayUIManager") && IsTappable("LoadingOverlayUIManager/btnTapToContinue"), 30);
+        Tap("LoadingOverlayUIManager/btnTapToContinue", 1);
+        EpicButtonMutation option = WaveOverUIManager.instance.btnMutateOption1;
+        WaitFor(() => option.GetMutationParam() != null && option.interactable, 30);
+        while (IsActive("TutorialUIManager"))
+        {
+            WaitFor(() => IsTappable("TutorialUIManager/btnLayout"), 10);
+            Tap("TutorialUIManager/btnLayout", 0.5f);
+        }
+    }
+
     public static bool IsActive(string path)
     {
         return GameObject.Find(path) != null;
@@ -96,6 +217,14 @@ sealed class GameRun
     {
         GameObject obj = GameObject.Find(path);
         return obj == null ? null : obj.GetComponent<Text>()?.text ?? obj.GetComponent<TMP_Text>()?.text;
+    }
+
+    /// <summary>
+    /// The texts shown under the path.
+    /// </summary>
+    public static string[] Texts(string path)
+    {
+        return GameObject.Find(path).GetComponentsInChildren<TMP_Text>().Select(text => text.text).ToArray();
     }
 
     public static bool IsTappable(string path)

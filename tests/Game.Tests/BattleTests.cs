@@ -1,0 +1,186 @@
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The jobs of a run: its start, the breakout tutorial, the waves, mutations, serums, the boss,
+/// death and pause.
+/// </summary>
+public class BattleTests
+{
+    [Fact]
+    public void AFirstPlayGoesStraightIntoARun()
+    {
+        var run = new GameRun();
+        run.Tap("TitleUIManager/btnPlay", 6);
+
+        Assert.IsType<BeastHazard>(GameRun.beast);
+        Assert.Equal(Constants.Difficulty.Normal, GameManager.instance.currentDifficulty);
+        Assert.Equal(0, WaveManager.instance.currentWave);
+        Assert.False(GameRun.IsActive("TitleUIManager"));
+        Assert.Equal("Containment", GameRun.Text("LoadingOverlayUIManager/textWaveName"));
+
+        run.Tap("LoadingOverlayUIManager/btnTapToContinue", 3);
+        Assert.Equal(5, GameRun.beast.health);
+        Assert.True(GameRun.IsActive("BattleControlsUIManager/btnUpperLeft"));
+        Assert.Empty(Player.exceptions);
+    }
+
+    [Fact]
+    public void TheChosenBeastAndDifficultyStartTheRun()
+    {
+        JsonObject save = GameRun.PlayedSave(0);
+        string salamancer = ((int)BeastManager.BeastType.Salamancer).ToString();
+        save["beastUnlocks"] = new JsonObject { [salamancer] = true };
+        save["difficultyCompletion"] = new JsonObject { [salamancer] = (int)Constants.Difficulty.Normal };
+        var run = new GameRun(save);
+        run.Tap("TitleUIManager/btnPlay", 4);
+
+        run.Tap("panelAvatarList_HIGH/AvatarSalamancer(Clone)");
+        Assert.False(GameRun.IsTappable("beastSelect_HIGH/btnInsane"));
+        run.Tap("beastSelect_HIGH/btnHard");
+        run.Tap("beastSelect_HIGH/btnPlay", 6);
+
+        Assert.IsType<BeastSalamancer>(GameRun.beast);
+        Assert.Equal(Constants.Difficulty.Hard, GameManager.instance.currentDifficulty);
+        Assert.False(GameRun.IsActive("GameHubUIManager"));
+        run.Tap("LoadingOverlayUIManager/btnTapToContinue", 3);
+        Assert.True(WaveManager.instance.isTutorialWave);
+        Assert.Empty(Player.exceptions);
+    }
+
+    [Fact]
+    public void TheBreakoutCellFallsInOrderAndThePowerFreesTheAttacks()
+    {
+        GameRun run = GameRun.StartFirstRun();
+        Assert.True(Player.PointerDown(GameObject.Find("loaderFocusObject/btnUpperLeft")));
+        Player.Run(0.5f);
+        Assert.Equal(1, WaveManager.instance.currentDeadEnemies);
+
+        run.Key(KeyCode.V, 0.5f);
+        Assert.Equal(1, WaveManager.instance.currentDeadEnemies);
+        foreach (KeyCode key in new[] { KeyCode.J, KeyCode.V, KeyCode.N })
+        {
+            run.Key(key, 0.5f);
+        }
+        Assert.Equal(4, WaveManager.instance.currentDeadEnemies);
+        Assert.False(GameRun.IsTappable("BattleControlsUIManager/btnLowerLeft"));
+
+        run.Key(KeyCode.F, 1);
+        run.Key(KeyCode.Space, 2);
+        Assert.True(GameRun.IsTappable("BattleControlsUIManager/btnLowerLeft"));
+        Assert.True(GameRun.IsTappable("BattleControlsUIManager/btnUpperRight"));
+
+        run.FightUntil(() => WaveManager.instance.currentWave == 1, 20);
+        Assert.Equal(9, GameRun.beast.enemiesKilledThisRun);
+        Assert.Empty(Player.exceptions);
+    }
+
+    [Fact]
+    public void AttacksKillForScoreAndComboThePowerFiresAndEnemiesHurtTheBeast()
+    {
+        GameRun run = GameRun.StartFirstRun();
+        run.BreakOut();
+        int bestCombo = 0;
+        Beast.onComboChange += combo => bestCombo = System.Math.Max(bestCombo, combo);
+        int kills = GameRun.beast.enemiesKilledThisRun, score = GameRun.beast.score;
+
+        run.FightUntil(() => GameRun.beast.enemiesKilledThisRun >= kills + 5, 40);
+        Assert.True(GameRun.beast.score > score);
+        Assert.True(bestCombo >= 2);
+
+        run.FightUntil(() => GameRun.IsTappable("BattleControlsUIManager/btnBeastPower"), 30);
+        run.Key(KeyCode.Space, 0.2f);
+        Assert.True(GameRun.IsActive("GizmoShockwave(Clone)"));
+        Assert.False(GameRun.IsTappable("BattleControlsUIManager/btnBeastPower"));
+
+        int health = GameRun.beast.health;
+        for (float time = 0; time < 30 && GameRun.beast.health == health; time += 0.5f)
+        {
+            Player.Run(0.5f);
+        }
+        Assert.True(GameRun.beast.health < health);
+        Assert.Equal(GameRun.beast.health, GameObject.Find("HealthBarUIManager").GetComponentsInChildren<HealthHeart>().Count(heart => heart.isFull));
+        Assert.Empty(Player.exceptions);
+    }
+
+    [Fact]
+    public void AWaveEndsTheNextLoadsAndTheChosenMutationActsInIt()
+    {
+        GameRun run = GameRun.StartFirstRun();
+        run.BreakOut();
+        run.FightUntil(() => GameRun.IsActive("WaveOverUIManager"), 120);
+        GameRun.WaitFor(() => GameRun.IsActive("LoadingOverlayUIManager/btnTapToContinue"), 30);
+        Assert.Equal(2, WaveManager.instance.currentWave);
+        Assert.Equal(WaveManager.instance.currentArea.name, GameRun.Text("LoadingOverlayUIManager/textWaveName"));
+        run.OpenNextWave();
+
+        Mutation offered = WaveOverUIManager.instance.btnMutateOption1.GetMutationParam();
+        run.Tap("WaveOverUIManager/btnMutateOption1");
+        Assert.Equal(offered.name, GameRun.Text("WaveOverUIManager/textMutationName"));
+        run.Tap("WaveOverUIManager/btnMutate", 4);
+
+        Assert.False(GameRun.IsActive("WaveOverUIManager"));
+        Assert.True(offered.isActive);
+        Assert.Contains(offered, GameRun.beast.activeMutations);
+        int kills = GameRun.beast.enemiesKilledThisRun;
+        run.FightUntil(() => GameRun.beast.enemiesKilledThisRun > kills, 30);
+        Assert.Empty(Player.exceptions);
+    }
+
+    [Fact]
+    public void SerumsBetweenWavesHealStrengthenAndReroll()
+    {
+        JsonObject save = GameRun.PlayedSave(0);
+        save["serumInventory"] = new JsonObject { ["0"] = 1, ["1"] = 1, ["2"] = 1 };
+        GameRun run = GameRun.StartPlayedRun(save);
+        run.BreakOut();
+        GameRun.WaitFor(() => GameRun.beast.health < GameRun.beast.maxHealth, 60);
+        run.FightUntil(() => GameRun.IsActive("WaveOverUIManager"), 120);
+        run.OpenNextWave();
+
+        int health = GameRun.beast.health;
+        run.Tap("WaveOverUIManager/btnSerumHealth");
+        Assert.Equal(System.Math.Min(health + 2, GameRun.beast.maxHealth), GameRun.beast.health);
+        Assert.Equal(0, (int)run.Save["serumInventory"]["0"]);
+        Assert.False(GameRun.IsTappable("WaveOverUIManager/btnSerumHealth"));
+
+        run.Tap("WaveOverUIManager/btnSerumStrength");
+        Assert.True(GameRun.beast.isSerumStrengthActive);
+
+        Mutation[] offered = { WaveOverUIManager.instance.btnMutateOption1.GetMutationParam(), WaveOverUIManager.instance.btnMutateOption2.GetMutationParam(), WaveOverUIManager.instance.btnMutateOption3.GetMutationParam() };
+        run.Tap("WaveOverUIManager/btnSerumReroll");
+        Assert.DoesNotContain(WaveOverUIManager.instance.btnMutateOption1.GetMutationParam(), offered);
+
+        run.Tap("WaveOverUIManager/btnSerumStrength", 0.5f);
+        Assert.Contains("You have no Strength Serum left.", GameRun.Texts("PopupUIManager"));
+        Assert.Empty(Player.exceptions);
+    }
+
+    [Fact]
+    public void DeathEndsTheRunWithItsScoreAndBioBitsThenContinueGoesToTheHub()
+    {
+        GameRun run = GameRun.StartFirstRun();
+        run.BreakOut();
+        int score = GameRun.beast.score;
+        GameRun.WaitFor(() => GameRun.IsActive("GameOverUIManager"), 180);
+        GameRun.WaitFor(() => GameRun.IsActive("TutorialUIManager"), 10);
+
+        Assert.Equal("NEW SCRAP RECORD!", GameRun.Text("GameOverUIManager/labelScore"));
+        Assert.Equal("<sprite=1>" + score.ToString("N0"), GameRun.Text("GameOverUIManager/textScore"));
+        Assert.Equal("<sprite=2>" + (score / 100).ToString("N0"), GameRun.Text("GameOverUIManager/textBioBits"));
+        Assert.Equal(score / 100, (int)run.Save["BioBits"]);
+        Assert.Equal(score, (int)run.Save["beastHighScores"][((int)BeastManager.BeastType.BioHazard).ToString()]);
+        Assert.Equal(1, (int)run.Save["completedRuns"]);
+
+        while (GameRun.IsActive("TutorialUIManager/btnLayout") && GameRun.IsTappable("TutorialUIManager/btnLayout"))
+        {
+            run.Tap("TutorialUIManager/btnLayout", 3);
+        }
+        run.Tap("GameOverUIManager/btnContinue", 6);
+        Assert.True(GameRun.IsActive("beastSelect_HIGH"));
+        Assert.Null(GameManager.instance.activeBeastClass);
+        Assert.Empty(Player.exceptions);
+    }
+}
