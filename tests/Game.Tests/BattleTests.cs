@@ -183,4 +183,79 @@ public class BattleTests
         Assert.Null(GameManager.instance.activeBeastClass);
         Assert.Empty(Player.exceptions);
     }
+
+    [Fact]
+    public void PauseStopsTheRunContinueCountsDownAndGiveUpEndsIt()
+    {
+        GameRun run = GameRun.StartFirstRun();
+        run.BreakOut();
+        GameRun.WaitFor(() => GameRun.Targets().Length > 0, 10);
+        run.Tap("OptionsUIManager/btnSettings");
+        Assert.Equal(0, Time.timeScale);
+        Assert.True(GameRun.IsActive("SettingsUIManager/btnGiveUp"));
+        Assert.False(GameRun.IsActive("SettingsUIManager/btnHelpFAQ"));
+        Vector3 position = GameRun.Targets()[0].transform.localPosition;
+        Player.Run(2);
+        Assert.Equal(position, GameRun.Targets()[0].transform.localPosition);
+
+        run.Tap("SettingsUIManager/btnContinueEscape", 0.1f);
+        Assert.Contains("3", GameRun.Texts("PopupUIManager"));
+        Player.Run(1);
+        Assert.Equal(0, Time.timeScale);
+        Player.Run(1);
+        Assert.Equal(1, Time.timeScale);
+
+        run.Tap("OptionsUIManager/btnSettings");
+        run.Tap("SettingsUIManager/btnGiveUp");
+        Assert.Equal(0, GameRun.beast.health);
+        GameRun.WaitFor(() => GameRun.IsActive("GameOverUIManager"), 10);
+        Assert.Empty(Player.exceptions);
+    }
+
+    [Fact]
+    public void RunTutorialsTeachThePowerAndGiveSerums()
+    {
+        JsonObject save = GameRun.PlayedSave(0);
+        save["completedRuns"] = 2;
+        save["tutorialStatus"].AsObject().Remove(((int)TutorialManager.Tutorial.BeastPower).ToString());
+        save["tutorialStatus"].AsObject().Remove(((int)TutorialManager.Tutorial.SerumUse).ToString());
+        GameRun run = GameRun.StartPlayedRun(save);
+        run.BreakOut();
+
+        run.FightUntil(() => GameRun.IsActive("TutorialUIManager"), 40);
+        Assert.Equal(0, Time.timeScale);
+        Assert.Contains("Beast Power", GameRun.Text("Layout1/textDetails"));
+        Assert.True(Player.PointerDown(GameObject.Find("loaderFocusObject/btnBeastPower")));
+        Player.Run(0.2f);
+        Assert.False(GameRun.IsActive("TutorialUIManager"));
+        Assert.Equal(1, Time.timeScale);
+        Assert.True(GameRun.IsActive("GizmoShockwave(Clone)"));
+
+        run.FightUntil(() => GameRun.IsActive("WaveOverUIManager"), 120);
+        run.OpenNextWave();
+        Assert.All(SerumManager.instance.GetAllSerums().Values, serum => Assert.Equal(1, serum.inventoryCount));
+        Assert.True((bool)run.Save["tutorialStatus"][((int)TutorialManager.Tutorial.SerumUse).ToString()]);
+        Assert.Empty(Player.exceptions);
+    }
+
+    [Fact]
+    public void TheDoublerDoublesTheBioBitsEarnedAndShopGoesToTheShop()
+    {
+        JsonObject save = GameRun.PlayedSave(1000);
+        save["biobitsMultiplier"] = true;
+        save["beastHighScores"] = new JsonObject { [((int)BeastManager.BeastType.BioHazard).ToString()] = 1000000 };
+        GameRun run = GameRun.StartPlayedRun(save);
+        run.BreakOut();
+        int score = GameRun.beast.score;
+        Assert.True(score >= 100);
+        run.Tap("OptionsUIManager/btnSettings");
+        run.Tap("SettingsUIManager/btnGiveUp", 4);
+
+        Assert.Equal("SCRAP COLLECTED", GameRun.Text("GameOverUIManager/labelScore"));
+        Assert.Equal("<sprite=3>" + (score / 100 * 2).ToString("N0"), GameRun.Text("GameOverUIManager/textBioBits"));
+        Assert.Equal(1000 + score / 100 * 2, (int)run.Save["BioBits"]);
+        run.Tap("GameOverUIManager/btnShop", 6);
+        Assert.True(GameRun.IsActive("MainShopUIManager"));
+        Assert.False(GameRun.IsActive("beastSelect_HIGH"));
+    }
 }
