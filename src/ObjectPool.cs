@@ -31,6 +31,13 @@ public static class ObjectPool
         {
             instance = CreateInstance(prefab);
         }
+        else
+        {
+            // A reused instance starts from the prefab's own local place, as a new one does.
+            instance.transform.localPosition = prefab.transform.localPosition;
+            instance.transform.localRotation = prefab.transform.localRotation;
+            instance.transform.localScale = prefab.transform.localScale;
+        }
         instance.SetActive(true);
         return instance;
     }
