@@ -89,8 +89,9 @@ public class Gizmo : MonoBehaviour {
 
     #region EventHandlers
     private void HandleEvent_WaveManager_LastEnemyKilled() {
-		// When the next wave stays on the same map, the item survives the wave end.
-		if (doesDestroySelfOnWaveEnd && WaveManager.instance.currentArea.mapId != WaveManager.instance.nextArea.mapId) {
+		// When the next wave stays on the same map, the item survives the wave end; after the
+		// final wave there is no next area.
+		if (doesDestroySelfOnWaveEnd && WaveManager.instance.currentArea.mapId != WaveManager.instance.nextArea?.mapId) {
             CreateSelfDestructParticle();
             ObjectPool.Recycle(gameObject);
         }

@@ -258,4 +258,32 @@ public class BattleTests
         Assert.True(GameRun.IsActive("MainShopUIManager"));
         Assert.False(GameRun.IsActive("beastSelect_HIGH"));
     }
+
+    [Fact]
+    public void TheFinalBossFallsToItsReflectedMissilesForAVictory()
+    {
+        GameRun run = GameRun.StartFirstRun();
+        // The game's own debug switch shortens waves 1 to 8 to three enemies; the boss wave is as
+        // it is.
+        EpicDebug.All_Waves_Unit_Count_Override = 3;
+        run.BreakOut();
+        while (!WaveManager.instance.isFinalWave)
+        {
+            run.FightUntil(() => GameRun.IsActive("WaveOverUIManager"), 120);
+            run.OpenNextWave();
+            run.Tap("WaveOverUIManager/btnMutateOption1");
+            run.Tap("WaveOverUIManager/btnMutate", 4);
+        }
+        EnemyFinalBoss boss = null;
+        GameRun.WaitFor(() => (boss = GameRun.Targets().OfType<EnemyFinalBoss>().FirstOrDefault()) != null, 30);
+        float health = boss.health;
+        boss.TakeDamage(1000, 0, 0, false, false, false, false, false, null, null);
+        Assert.Equal(health, boss.health);
+
+        run.FightUntil(() => GameRun.IsActive("GameOverUIManager"), 600);
+        Assert.True(GameRun.IsActive("GameOverUIManager/imageVictory"), "wave " + WaveManager.instance.currentWave + " boss " + boss.health);
+        Assert.Equal(Constants.Difficulty.Normal, (Constants.Difficulty)(int)run.Save["difficultyCompletion"][((int)BeastManager.BeastType.BioHazard).ToString()]);
+        Assert.Equal(1, (int)run.Save["beastWins"][((int)BeastManager.BeastType.BioHazard).ToString()]);
+        Assert.Empty(Player.exceptions);
+    }
 }

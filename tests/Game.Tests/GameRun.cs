@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -151,25 +152,54 @@ sealed class GameRun
     }
 
     /// <summary>
-    /// The attack key of the lane a map position lies in.
+    /// Where the enemy shots that a blow can destroy or send back are on the map.
     /// </summary>
-    public static KeyCode LaneKey(Vector3 position)
+    static IEnumerable<Vector2> Shots()
     {
-        return position.y >= 0 ? (position.x < 0 ? KeyCode.F : KeyCode.J) : (position.x < 0 ? KeyCode.V : KeyCode.N);
+        return GameObject.FindGameObjectsWithTag("EnemyWeapon").Select(shot => shot.GetComponent<EnemyWeapon>())
+            .Where(shot => shot.destroyOnWeaponCollide || shot.reflectOnWeaponCollide)
+            .Select(shot => (Vector2)MapManager.instance.loaderWeapon.transform.InverseTransformPoint(shot.transform.position));
+    }
+
+    static readonly (KeyCode key, Vector2 facing)[] Lanes =
+    {
+        (KeyCode.F, new Vector2(-1, 1).normalized), (KeyCode.J, new Vector2(1, 1).normalized),
+        (KeyCode.V, new Vector2(-1, -1).normalized), (KeyCode.N, new Vector2(1, -1).normalized)
+    };
+
+    /// <summary>
+    /// The attack key of the lane whose blow (1.5 wide, from 1.5 to 4.5 out) reaches a thing of
+    /// the given size at the map position, if one does.
+    /// </summary>
+    public static KeyCode? LaneReaching(Vector2 position, float size)
+    {
+        foreach (var lane in Lanes)
+        {
+            float along = position.x * lane.facing.x + position.y * lane.facing.y;
+            float across = Mathf.Abs(position.x * lane.facing.y - position.y * lane.facing.x);
+            if (along > 1.5f - size && along < 4.5f + size && across < 0.75f + size)
+            {
+                return lane.key;
+            }
+        }
+        return null;
     }
 
     /// <summary>
-    /// Attacks the lane of the nearest enemy within reach every few frames until done, or for at
-    /// most the seconds.
+    /// Attacks the lane of an enemy shot that a blow stops, or else of the nearest enemy within
+    /// reach, or uses the power when it is ready, every few frames until done, or for at most the
+    /// seconds.
     /// </summary>
     public void FightUntil(Func<bool> done, float seconds)
     {
         for (float time = 0; time < seconds && !done(); time += 0.15f)
         {
-            Enemy[] targets = Targets();
-            if (targets.Length > 0 && ((Vector2)targets[0].transform.localPosition).magnitude < 5)
+            KeyCode? key = Shots().Select(shot => LaneReaching(shot, 0.3f)).FirstOrDefault(lane => lane != null)
+                ?? Targets().Select(enemy => LaneReaching(enemy.transform.localPosition, 0.5f)).FirstOrDefault(lane => lane != null);
+            if (key != null)
             {
-                Player.PressKey(LaneKey(targets[0].transform.localPosition));
+                bool powerReady = IsActive("BattleControlsUIManager/btnBeastPower") && IsTappable("BattleControlsUIManager/btnBeastPower");
+                Player.PressKey(powerReady ? KeyCode.Space : key.Value);
             }
             Player.Run(0.15f);
         }
