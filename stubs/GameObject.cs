@@ -18,10 +18,6 @@ namespace UnityEngine
         string _tag = "Untagged";
         readonly Transform _transform;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, false)
         {
         }

@@ -17,16 +17,14 @@ namespace UnityEngine
             this.y = y;
         }
 
-        public float this[int index]
+        internal float this[int index]
         {
             get { return index == 0 ? x : y; }
             set { if (index == 0) x = value; else y = value; }
         }
 
         public static Vector2 zero { get { return new Vector2(0, 0); } }
-        public static Vector2 one { get { return new Vector2(1, 1); } }
-        public static Vector2 up { get { return new Vector2(0, 1); } }
-        public static Vector2 right { get { return new Vector2(1, 0); } }
+        internal static Vector2 one { get { return new Vector2(1, 1); } }
 
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 
@@ -51,7 +49,7 @@ namespace UnityEngine
             return distance <= maxDistanceDelta || distance == 0 ? target : current + delta / distance * maxDistanceDelta;
         }
 
-        public static Vector2 Scale(Vector2 a, Vector2 b)
+        internal static Vector2 Scale(Vector2 a, Vector2 b)
         {
             return new Vector2(a.x * b.x, a.y * b.y);
         }
@@ -123,8 +121,6 @@ namespace UnityEngine
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
         public static Vector3 up { get { return new Vector3(0, 1, 0); } }
-        public static Vector3 right { get { return new Vector3(1, 0, 0); } }
-        public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
 
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 
@@ -149,7 +145,7 @@ namespace UnityEngine
             return distance <= maxDistanceDelta || distance == 0 ? target : current + delta / distance * maxDistanceDelta;
         }
 
-        public static Vector3 Scale(Vector3 a, Vector3 b)
+        internal static Vector3 Scale(Vector3 a, Vector3 b)
         {
             return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         }
@@ -251,7 +247,7 @@ namespace UnityEngine
             return (float)(d < 0 ? d + 360 : d);
         }
 
-        public static Quaternion Inverse(Quaternion q)
+        internal static Quaternion Inverse(Quaternion q)
         {
             return new Quaternion(-q.x, -q.y, -q.z, q.w);
         }
@@ -320,7 +316,7 @@ namespace UnityEngine
         {
         }
 
-        public static Color white { get { return new Color(1, 1, 1, 1); } }
+        internal static Color white { get { return new Color(1, 1, 1, 1); } }
     }
 
     public struct Rect
@@ -338,24 +334,23 @@ namespace UnityEngine
             this.height = height;
         }
 
-        public Vector2 size { get { return new Vector2(width, height); } }
-        public float xMin { get { return x; } }
-        public float yMin { get { return y; } }
-        public float xMax { get { return x + width; } }
-        public float yMax { get { return y + height; } }
+        internal Vector2 size { get { return new Vector2(width, height); } }
+        internal float xMin { get { return x; } }
+        internal float yMin { get { return y; } }
+        internal float xMax { get { return x + width; } }
+        internal float yMax { get { return y + height; } }
     }
 
     public static class Mathf
     {
-        public const float PI = (float)Math.PI;
-        public const float Deg2Rad = PI / 180f;
+        internal const float PI = (float)Math.PI;
+        internal const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
 
         public static float Abs(float f) { return Math.Abs(f); }
-        public static float Sin(float f) { return (float)Math.Sin(f); }
-        public static float Cos(float f) { return (float)Math.Cos(f); }
+        internal static float Sin(float f) { return (float)Math.Sin(f); }
+        internal static float Cos(float f) { return (float)Math.Cos(f); }
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
-        public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
         public static float Min(float a, float b) { return a < b ? a : b; }
         public static float Max(float a, float b) { return a > b ? a : b; }
@@ -376,14 +371,9 @@ namespace UnityEngine
             return value < min ? min : value > max ? max : value;
         }
 
-        public static float Clamp01(float value)
+        internal static float Clamp01(float value)
         {
             return Clamp(value, 0, 1);
-        }
-
-        public static float Lerp(float a, float b, float t)
-        {
-            return a + (b - a) * Clamp01(t);
         }
 
         public static float InverseLerp(float a, float b, float value)
@@ -396,7 +386,7 @@ namespace UnityEngine
     {
         static System.Random _random = new System.Random(0);
 
-        public static void InitState(int seed)
+        internal static void InitState(int seed)
         {
             _random = new System.Random(seed);
         }
@@ -416,7 +406,5 @@ namespace UnityEngine
         {
             return max <= min ? min : _random.Next(min, max);
         }
-
-        public static float value { get { return (float)_random.NextDouble(); } }
     }
 }

@@ -137,7 +137,6 @@ namespace UnityEngine
                 return;
             }
             _frameCount++;
-            Time.frameCount = _frameCount;
             Time.unscaledDeltaTime = Frame_Seconds;
             Time.realtimeSinceStartup += Frame_Seconds;
             float scaledDelta = Frame_Seconds * Time.timeScale;
@@ -298,7 +297,6 @@ namespace UnityEngine
             exceptions.Add(e);
             string where = new System.Diagnostics.StackTrace(e, false).GetFrame(0)?.GetMethod()?.DeclaringType?.Name;
             Print("Exception: " + e.GetType().Name + ": " + e.Message + (where == null ? "" : " (in " + where + ")"));
-            if (Environment.GetEnvironmentVariable("PLAYER_TRACE") != null) Print(e.ToString());
         }
 
         static void Invoke(MethodInfo method, object target, object[] args)

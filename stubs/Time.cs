@@ -13,8 +13,7 @@ namespace UnityEngine
         /// <summary>
         /// Scaled seconds since the start.
         /// </summary>
-        public static float time { get; internal set; }
-        public static int frameCount { get; internal set; }
+        internal static float time { get; set; }
         public static float timeScale { get; set; }
         public static float fixedDeltaTime { get; set; }
 
@@ -24,7 +23,6 @@ namespace UnityEngine
             unscaledDeltaTime = 0;
             realtimeSinceStartup = 0;
             time = 0;
-            frameCount = 0;
             timeScale = 1;
             fixedDeltaTime = 0.02f;
         }

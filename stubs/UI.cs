@@ -17,7 +17,7 @@ namespace UnityEngine.Events
             _listeners.Add(call);
         }
 
-        public void Invoke(T0 arg0)
+        internal void Invoke(T0 arg0)
         {
             foreach (UnityAction<T0> listener in _listeners.ToArray())
             {
