@@ -96,13 +96,33 @@ public class BattleTests
         Assert.False(GameRun.IsTappable("BattleControlsUIManager/btnBeastPower"));
 
         int health = GameRun.beast.health;
-        for (float time = 0; time < 30 && GameRun.beast.health == health; time += 0.5f)
-        {
-            Player.Run(0.5f);
-        }
-        Assert.True(GameRun.beast.health < health);
+        GameRun.WaitFor(() => GameRun.beast.health < health, 30);
         Assert.Equal(GameRun.beast.health, GameObject.Find("HealthBarUIManager").GetComponentsInChildren<HealthHeart>().Count(heart => heart.isFull));
         Assert.Empty(Player.exceptions);
+    }
+
+    [Fact]
+    public void FiveKillsInAFlashAreAMultikillWithItsBonus()
+    {
+        GameRun run = GameRun.StartFirstRun();
+        run.BreakOut();
+        int multikill = 0, bonus = 0;
+        Beast.onMultikillEnd += (kills, points) => { multikill = kills; bonus = points; };
+        Enemy[] enemies = Enumerable.Range(0, 5).Select(i => WaveManager.instance.SpawnEnemy(EnemyManager.EnemyType.Guard).GetComponent<Enemy>()).ToArray();
+        int score = GameRun.beast.score;
+
+        foreach (Enemy enemy in enemies)
+        {
+            enemy.TakeDamage(1000, 0, 0, false, false, false, false, false, null, null);
+        }
+        Player.Run(1);
+        Assert.Equal(5, multikill);
+        Assert.Equal(5 * 250, bonus);
+        Assert.True(GameRun.beast.score >= score + bonus);
+
+        WaveManager.instance.SpawnEnemy(EnemyManager.EnemyType.Guard).GetComponent<Enemy>().TakeDamage(1000, 0, 0, false, false, false, false, false, null, null);
+        Player.Run(1);
+        Assert.Equal(5, multikill);
     }
 
     [Fact]
