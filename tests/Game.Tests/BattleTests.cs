@@ -283,13 +283,10 @@ public class BattleTests
     public void TheFinalBossFallsToItsReflectedMissilesForAVictory()
     {
         GameRun run = GameRun.StartFirstRun();
-        // The game's own debug switch shortens waves 1 to 8 to three enemies; the boss wave is as
-        // it is.
-        EpicDebug.All_Waves_Unit_Count_Override = 3;
         run.BreakOut();
         while (!WaveManager.instance.isFinalWave)
         {
-            run.FightUntil(() => GameRun.IsActive("WaveOverUIManager"), 120);
+            run.FightUntil(() => GameRun.IsActive("WaveOverUIManager"), 300);
             run.OpenNextWave();
             run.Tap("WaveOverUIManager/btnMutateOption1");
             run.Tap("WaveOverUIManager/btnMutate", 4);

@@ -168,16 +168,16 @@ sealed class GameRun
     };
 
     /// <summary>
-    /// The attack key of the lane whose blow (1.5 wide, from 1.5 to 4.5 out) reaches a thing of
-    /// the given size at the map position, if one does.
+    /// The attack key of the lane whose blow (1.5 wide, from 1.5 to 4.5 out) meets a thing of the
+    /// given size at the map position, or reach further out, if one does.
     /// </summary>
-    public static KeyCode? LaneReaching(Vector2 position, float size)
+    public static KeyCode? LaneReaching(Vector2 position, float size, float reach)
     {
         foreach (var lane in Lanes)
         {
             float along = position.x * lane.facing.x + position.y * lane.facing.y;
             float across = Mathf.Abs(position.x * lane.facing.y - position.y * lane.facing.x);
-            if (along > 1.5f - size && along < 4.5f + size && across < 0.75f + size)
+            if (along > 1.5f - size && along < 4.5f + reach && across < 0.75f + size)
             {
                 return lane.key;
             }
@@ -186,22 +186,22 @@ sealed class GameRun
     }
 
     /// <summary>
-    /// Attacks the lane of an enemy shot that a blow stops, or else of the nearest enemy within
-    /// reach, or uses the power when it is ready, every few frames until done, or for at most the
-    /// seconds.
+    /// Attacks the lane of an enemy shot that a blow stops, a little before it comes within reach,
+    /// or else of the nearest enemy within reach, or uses the power when it is ready, every few
+    /// frames until done, or for at most the seconds.
     /// </summary>
     public void FightUntil(Func<bool> done, float seconds)
     {
-        for (float time = 0; time < seconds && !done(); time += 0.15f)
+        for (float time = 0; time < seconds && !done(); time += 0.05f)
         {
-            KeyCode? key = Shots().Select(shot => LaneReaching(shot, 0.3f)).FirstOrDefault(lane => lane != null)
-                ?? Targets().Select(enemy => LaneReaching(enemy.transform.localPosition, 0.5f)).FirstOrDefault(lane => lane != null);
+            KeyCode? key = Shots().Select(shot => LaneReaching(shot, 0.5f, 2)).FirstOrDefault(lane => lane != null)
+                ?? Targets().Select(enemy => LaneReaching(enemy.transform.localPosition, 0.5f, 0.5f)).FirstOrDefault(lane => lane != null);
             if (key != null)
             {
                 bool powerReady = IsActive("BattleControlsUIManager/btnBeastPower") && IsTappable("BattleControlsUIManager/btnBeastPower");
                 Player.PressKey(powerReady ? KeyCode.Space : key.Value);
             }
-            Player.Run(0.15f);
+            Player.Run(0.05f);
         }
         Assert.True(done(), "not done in " + seconds + " s");
     }
