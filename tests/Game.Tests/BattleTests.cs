@@ -135,6 +135,7 @@ public class BattleTests
         Assert.Equal(2, WaveManager.instance.currentWave);
         Assert.Equal(WaveManager.instance.currentArea.name, GameRun.Text("LoadingOverlayUIManager/textWaveName"));
         run.OpenNextWave();
+        Assert.True((bool)run.Save["tutorialStatus"][((int)TutorialManager.Tutorial.MutationSelect).ToString()]);
 
         Mutation offered = WaveOverUIManager.instance.btnMutateOption1.GetMutationParam();
         run.Tap("WaveOverUIManager/btnMutateOption1");
