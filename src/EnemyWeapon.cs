@@ -95,7 +95,7 @@ public class EnemyWeapon : MonoBehaviour
     /// </summary>
     private Vector2 mapPosition
     {
-        get { return MapManager.instance.loaderWeapon.transform.InverseTransformPoint(transform.position); }
+        get { return EpicUtils.ConvertWorldPositionToLocal(transform.position, MapManager.instance.loaderWeapon.transform); }
     }
 
     #endregion
@@ -260,7 +260,7 @@ public class EnemyWeapon : MonoBehaviour
             return;
         }
 
-        Vector2 enemyPosition = MapManager.instance.loaderWeapon.transform.InverseTransformPoint(_enemy.transform.position);
+        Vector2 enemyPosition = EpicUtils.ConvertWorldPositionToLocal(_enemy.transform.position, MapManager.instance.loaderWeapon.transform);
         gameObject.MoveTowardsPosition(enemyPosition, Vector2.zero, Reflect_Speed);
         if (Vector2.Distance(transform.localPosition, enemyPosition) > Reflect_Hit_Distance)
         {

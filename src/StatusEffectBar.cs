@@ -25,7 +25,7 @@ public class StatusEffectBar : MonoBehaviour
 
     void LateUpdate()
     {
-        Vector3 ownerPosition = transform.parent.InverseTransformPoint(_owner.transform.position);
+        Vector3 ownerPosition = EpicUtils.ConvertWorldPositionToLocal(_owner.transform.position, transform.parent);
         transform.localPosition = new Vector3(ownerPosition.x, ownerPosition.y + Height_Above_Owner, 0f);
     }
 
