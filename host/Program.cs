@@ -1,6 +1,7 @@
 // The example host: it plays the engine host's part and no more. It starts the game through the
 // stand-in Player, then reads commands from standard input, one a line:
-//   tap PATH      pointer down, up and click on the object at PATH (e.g. TitleUIManager/btnPlay)
+//   tap PATH      pointer down, up and click on the object at PATH (e.g. TitleUIManager/btnPlay),
+//                 unless something drawn over it takes the tap
 //   down PATH     pointer down only
 //   key NAME      a key (a KeyCode name) for the next frame
 //   wait SECONDS  runs frames for that many seconds
@@ -44,7 +45,11 @@ static class Program
                 case "down":
                     GameObject target = GameObject.Find(arg);
                     bool done = target != null && (words[0] == "tap" ? Player.Tap(target) : Player.PointerDown(target));
-                    if (!done)
+                    if (!done && target != null && target.activeInHierarchy)
+                    {
+                        Console.WriteLine("(" + arg + " is covered by " + Player.Cover(target).name + ")");
+                    }
+                    else if (!done)
                     {
                         Console.WriteLine("(no active object " + arg + ")");
                     }

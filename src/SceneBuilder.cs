@@ -9,7 +9,8 @@ using UnityEngine.UI;
 /// creates one active object per scene object, with its component. It sets only the scene values
 /// that the engine's blank placeholders cannot give: the difficulty or serum of the buttons that
 /// carry one, the tutorial layouts in style order, the prefab fields, the score text that popups
-/// find by name, and the objects that need a second component or a given parent.
+/// find by name, the objects that need a second component or a given parent, the overlays'
+/// drawing order, the input blockers' stretch, and the mutation options' start disabled.
 /// </summary>
 public static class SceneBuilder
 {
@@ -32,8 +33,8 @@ public static class SceneBuilder
         Create<CanvasManager>(scene);
         Create<TitleUIManager>(scene);
         Create<GameHubUIManager>(scene);
-        Create<LoadingOverlayUIManager>(scene);
-        Create<LoadingDoorsUIManager>(scene);
+        DrawOver(Create<LoadingOverlayUIManager>(scene), 3);
+        LoadingDoorsUIManager loadingDoors = DrawOver(Create<LoadingDoorsUIManager>(scene), 2);
 
         BeastSelectUIManager beastSelect = Create<BeastSelectUIManager>(scene);
         beastSelect.btnEasy = CreateChild<EpicButtonDifficulty>(beastSelect, "btnEasy");
@@ -49,13 +50,13 @@ public static class SceneBuilder
         MainShopUIManager mainShop = Create<MainShopUIManager>(scene);
         mainShop.listItemMutationPrefab = LoadPrefab("ListItemMutation");
 
-        Create<ConfirmUIManager>(scene);
-        Create<CurrencyShopUIManager>(scene);
+        DrawOver(Create<ConfirmUIManager>(scene), 5);
+        CurrencyShopUIManager currencyShop = Create<CurrencyShopUIManager>(scene);
         Create<SettingsUIManager>(scene);
         Create<OptionsUIManager>(scene);
         Create<TutorialManager>(scene);
 
-        TutorialUIManager tutorialUI = Create<TutorialUIManager>(scene);
+        TutorialUIManager tutorialUI = DrawOver(Create<TutorialUIManager>(scene), 4);
         tutorialUI.imageGradient = CreateChild<CanvasGroup>(tutorialUI, "imageGradient").gameObject;
         tutorialUI.layoutList = new List<GameObject>();
         for (int style = 0; style <= (int)TutorialUIManager.LayoutStyle.Style7; style++)
@@ -95,7 +96,7 @@ public static class SceneBuilder
 
         Create<SerumManager>(scene);
 
-        PopupUIManager popupUI = Create<PopupUIManager>(scene);
+        PopupUIManager popupUI = DrawOver(Create<PopupUIManager>(scene), 1);
         popupUI.popupPrefab = LoadPrefab("Popup");
         popupUI.popupScorePrefab = LoadPrefab("PopupScore");
         popupUI.popupOnBackgroundPrefab = LoadPrefab("PopupOnBackground");
@@ -148,6 +149,17 @@ public static class SceneBuilder
             widget.transform.SetParent(beastSelect.panelLocked.transform, false);
         }
         mainShop.textLockedDetails.transform.SetParent(mainShop.panelLocked.transform, false);
+
+        // The input blockers are images stretched over their parent: the tutorial's gradient and
+        // the loading doors' and popups' disablers over the screen, the currency shop's over its
+        // buttons, and the shop's locked panel over its list.
+        foreach (GameObject blocker in new GameObject[] { tutorialUI.imageGradient, loadingDoors.imageDisabler, popupUI.imageDisabler, currencyShop.imageDisabler, mainShop.panelLocked })
+        {
+            blocker.AddComponent<Image>();
+            RectTransform rect = blocker.GetComponent<RectTransform>();
+            rect.anchorMin = Vector2.zero;
+            rect.anchorMax = Vector2.one;
+        }
     }
 
     #endregion Start
@@ -172,6 +184,15 @@ public static class SceneBuilder
         return obj.GetComponent<T>() ?? obj.AddComponent<T>();
     }
 
+    /// <summary>
+    /// An overlay gets a canvas of its own, drawn over those of a lower order and over the screens.
+    /// </summary>
+    static T DrawOver<T>(T overlay, int sortingOrder) where T : Component
+    {
+        overlay.gameObject.AddComponent<Canvas>().sortingOrder = sortingOrder;
+        return overlay;
+    }
+
     static EpicButtonSerum CreateSerumButton(Component parent, string name, Serum.SerumId serumId)
     {
         EpicButtonSerum button = CreateChild<EpicButtonSerum>(parent, name);
@@ -180,11 +201,14 @@ public static class SceneBuilder
     }
 
     /// <summary>
-    /// A mutation option shows its mutation's icon on an image of its own.
+    /// A mutation option shows its mutation's icon on an image of its own. It starts disabled, as
+    /// it is off screen until the options are built.
     /// </summary>
     static EpicButtonMutation CreateMutationButton(Component parent, string name)
     {
-        return CreateChild<Image>(parent, name).gameObject.AddComponent<EpicButtonMutation>();
+        EpicButtonMutation button = CreateChild<Image>(parent, name).gameObject.AddComponent<EpicButtonMutation>();
+        button.startDisabled = true;
+        return button;
     }
 
     static GameObject LoadPrefab(string name)

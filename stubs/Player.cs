@@ -6,6 +6,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine.EventSystems;
 
@@ -227,11 +228,11 @@ namespace UnityEngine
         /// <summary>
         /// A tap on the object, as the EventSystem gives it: pointer down, up and click, each to
         /// the handlers of the nearest object up the hierarchy that has one. False if the object
-        /// is not active in the hierarchy.
+        /// is not active in the hierarchy, or if something covers it (see Cover).
         /// </summary>
         public static bool Tap(GameObject target)
         {
-            return Pointer<IPointerDownHandler>(target, h => h.OnPointerDown(new PointerEventData()))
+            return PointerDown(target)
                 && Pointer<IPointerUpHandler>(target, h => h.OnPointerUp(new PointerEventData()))
                 && Pointer<IPointerClickHandler>(target, h => h.OnPointerClick(new PointerEventData()));
         }
@@ -241,7 +242,61 @@ namespace UnityEngine
         /// </summary>
         public static bool PointerDown(GameObject target)
         {
-            return Pointer<IPointerDownHandler>(target, h => h.OnPointerDown(new PointerEventData()));
+            return target != null && target.activeInHierarchy && Cover(target) == null
+                && Pointer<IPointerDownHandler>(target, h => h.OnPointerDown(new PointerEventData()));
+        }
+
+        /// <summary>
+        /// What takes a tap on the active object instead, as the EventSystem's raycast to the
+        /// topmost target would: an active Image (every Image is a raycast target) that no
+        /// CanvasGroup above it keeps from blocking raycasts, stretched over its parent, and drawn
+        /// over the object. A parent that is a root canvas stands for the whole screen; under any
+        /// other parent, only what lies under that parent is covered. Drawing order is that of the root canvases' sortingOrder, then
+        /// of the hierarchy, children over their parent. Null when nothing covers the object.
+        /// </summary>
+        public static GameObject Cover(GameObject target)
+        {
+            var drawn = new List<Transform>();
+            foreach (GameObject root in sceneRoots.OrderBy(r => r.GetComponent<Canvas>()?.sortingOrder ?? 0))
+            {
+                drawn.AddRange(root.GetComponentsInChildren<Transform>());
+            }
+            for (int i = drawn.Count - 1; i > drawn.IndexOf(target.transform); i--)
+            {
+                if (Covers(drawn[i], target.transform))
+                {
+                    return drawn[i].gameObject;
+                }
+            }
+            return null;
+        }
+
+        static bool Covers(Transform cover, Transform target)
+        {
+            var rect = (RectTransform)cover;
+            if (cover.GetComponent<UI.Image>() == null || rect.anchorMin != Vector2.zero || rect.anchorMax != Vector2.one || Under(cover, target))
+            {
+                return false;
+            }
+            for (Transform t = cover; t != null; t = t.parent)
+            {
+                CanvasGroup group = t.GetComponent<CanvasGroup>();
+                if (group != null && !group.blocksRaycasts)
+                {
+                    return false;
+                }
+            }
+            Transform area = cover.parent;
+            return (area.parent == null && area.GetComponent<Canvas>() != null) || Under(target, area);
+        }
+
+        static bool Under(Transform t, Transform ancestor)
+        {
+            while (t != null && t != ancestor)
+            {
+                t = t.parent;
+            }
+            return t != null;
         }
 
         static bool Pointer<T>(GameObject target, Action<T> send)

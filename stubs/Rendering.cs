@@ -109,6 +109,10 @@ namespace UnityEngine
 
     public sealed class Canvas : Behaviour
     {
+        /// <summary>
+        /// A root canvas of a higher order is drawn over the others.
+        /// </summary>
+        public int sortingOrder { get; set; }
     }
 
     public sealed class CanvasGroup : Behaviour

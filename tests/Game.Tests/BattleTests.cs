@@ -180,7 +180,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void DeathEndsTheRunWithItsScoreAndBioBitsThenContinueGoesToTheHub()
+    public void DeathEndsTheRunWithItsScoreAndBioBitsThenTheHintLeadsToTheShop()
     {
         GameRun run = GameRun.StartFirstRun();
         run.BreakOut();
@@ -195,12 +195,15 @@ public class BattleTests
         Assert.Equal(score, (int)run.Save["beastHighScores"][((int)BeastManager.BeastType.BioHazard).ToString()]);
         Assert.Equal(1, (int)run.Save["completedRuns"]);
 
-        while (GameRun.IsActive("TutorialUIManager/btnLayout") && GameRun.IsTappable("TutorialUIManager/btnLayout"))
+        while (!GameRun.IsActive("TutorialUIManager/loaderFocusObject/btnShop"))
         {
+            GameRun.WaitFor(() => GameRun.IsTappable("TutorialUIManager/btnLayout"), 10);
             run.Tap("TutorialUIManager/btnLayout", 3);
         }
-        run.Tap("GameOverUIManager/btnContinue", 6);
-        Assert.True(GameRun.IsActive("beastSelect_HIGH"));
+        Assert.False(Player.Tap(GameObject.Find("GameOverUIManager/btnContinue")));
+        run.Tap("TutorialUIManager/loaderFocusObject/btnShop", 6);
+        Assert.True(GameRun.IsActive("MainShopUIManager"));
+        Assert.Same(GameOverUIManager.instance.transform, GameOverUIManager.instance.btnShop.transform.parent);
         Assert.Null(GameManager.instance.activeBeastClass);
         Assert.Empty(Player.exceptions);
     }
@@ -260,7 +263,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void TheDoublerDoublesTheBioBitsEarnedAndShopGoesToTheShop()
+    public void TheDoublerDoublesTheBioBitsEarnedAndContinueGoesToTheHub()
     {
         JsonObject save = GameRun.PlayedSave(1000);
         save["biobitsMultiplier"] = true;
@@ -275,9 +278,9 @@ public class BattleTests
         Assert.Equal("SCRAP COLLECTED", GameRun.Text("GameOverUIManager/labelScore"));
         Assert.Equal("<sprite=3>" + (score / 100 * 2).ToString("N0"), GameRun.Text("GameOverUIManager/textBioBits"));
         Assert.Equal(1000 + score / 100 * 2, (int)run.Save["BioBits"]);
-        run.Tap("GameOverUIManager/btnShop", 6);
-        Assert.True(GameRun.IsActive("MainShopUIManager"));
-        Assert.False(GameRun.IsActive("beastSelect_HIGH"));
+        run.Tap("GameOverUIManager/btnContinue", 6);
+        Assert.True(GameRun.IsActive("beastSelect_HIGH"));
+        Assert.Null(GameManager.instance.activeBeastClass);
     }
 
     [Fact]

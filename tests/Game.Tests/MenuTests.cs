@@ -191,6 +191,8 @@ public class MenuTests
 
         run.Tap("MainShopUIManager/btnTier2");
         Assert.Equal("Unlock 3 more Mutations!", GameRun.Text("panelLocked/textLockedDetails"));
+        Assert.False(Player.Tap(GameObject.Find("panelListItemMutations").GetComponentInChildren<ListItemMutation>().btnBuyMutation.gameObject));
+        Assert.False(GameRun.IsActive("ConfirmUIManager"));
         run.Tap("MainShopUIManager/btnTier1");
         Assert.False(GameRun.IsActive("MainShopUIManager/panelLocked"));
         Mutation locked = GameObject.Find("panelListItemMutations").GetComponentInChildren<ListItemMutation>().mutation;
