@@ -5,7 +5,8 @@
 //   down PATH     pointer down only
 //   key NAME      a key (a KeyCode name) for the next frame
 //   wait SECONDS  runs frames for that many seconds
-//   show          the active screens: their visible texts and buttons (tappable or not)
+//   show          the active screens: their visible texts, buttons (tappable or not), toggles
+//                 and the beast's hearts (full or empty)
 //   quit          ends
 // Debug lines print as they come. It ends at the end of input or when the game quits.
 using System;
@@ -81,7 +82,8 @@ static class Program
     }
 
     /// <summary>
-    /// Prints each active root that shows something: its visible texts, its buttons and toggles.
+    /// Prints each active root that shows something: its visible texts, its buttons and toggles,
+    /// and the beast's hearts.
     /// </summary>
     static void Show()
     {
@@ -118,6 +120,11 @@ static class Program
         if (toggle != null)
         {
             lines.Add(path + " [toggle, " + (toggle.isOn ? "on" : "off") + "]");
+        }
+        HealthHeart heart = obj.GetComponent<HealthHeart>();
+        if (heart != null)
+        {
+            lines.Add(path + " [heart, " + (heart.isFull ? "full" : "empty") + "]");
         }
         for (int i = 0; i < at.childCount; i++)
         {

@@ -1,7 +1,9 @@
+using TMPro;
 using UnityEngine;
 
 /// <summary>
-/// One row of the main-shop mutation list. An open row is taller, and at most one row is open.
+/// One row of the main-shop mutation list: the mutation's name and level, and the price of its
+/// next level on its buy button. An open row is taller, and at most one row is open.
 /// Its buy button asks ConfirmUIManager, through onClickBuyMutation, to buy the next level.
 /// </summary>
 public class ListItemMutation : MonoBehaviour
@@ -22,6 +24,9 @@ public class ListItemMutation : MonoBehaviour
     #region Inspector Fields
 
     public EpicButton btnBuyMutation;
+    public TextMeshProUGUI textMutationName;
+    public TextMeshProUGUI textMutationLevel;
+    public TextMeshProUGUI textPrice;
 
     #endregion
 
@@ -64,6 +69,7 @@ public class ListItemMutation : MonoBehaviour
         this.mutation = mutation;
         _closedHeight = pixelHeight;
         name = "ListItemMutation" + index;
+        textMutationName.text = mutation.name;
         UpdateBuyButton();
         SnapClose(false);
     }
@@ -122,10 +128,12 @@ public class ListItemMutation : MonoBehaviour
     }
 
     /// <summary>
-    /// A maxed mutation has nothing left to buy.
+    /// A maxed mutation has nothing left to buy, so its button shows no price.
     /// </summary>
     private void UpdateBuyButton()
     {
+        textMutationLevel.text = mutation.currentLevel.ToString();
+        textPrice.text = mutation.isMaxed ? string.Empty : EpicUtils.formatNumberWithCommas(mutation.priceForNextLevel);
         btnBuyMutation.interactable = !mutation.isMaxed;
     }
 
