@@ -1442,7 +1442,8 @@ public abstract class Beast : MonoBehaviour
     /*============================================================*/
     private void HandleClick_Settings_Quit()
     {
-        // Kill the beast when the settings UI give up button is pressed
+        // Kill the beast when the settings UI give up button is pressed; a shield takes no part
+        isShielded = false;
         _isInvincibleFromHit = false;
         _isInvincibleFromPower = false;
         health = 0;

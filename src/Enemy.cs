@@ -192,8 +192,7 @@ public abstract class Enemy : MonoBehaviour
 	public LogicState logicState			{ get { return _logicState; } }
 	/// <summary>
 	/// The difficulty multiplier is applied on every read, so the stored base value stays unscaled.
-	/// AddUpgrade reads the scaled value and writes it back as the base, so the multiplier is
-	/// applied again on the next read.
+	/// AddUpgrade scales the base value.
 	/// </summary>
 	public float maxHealth					{ get { return _maxHealth * DifficultyHelper.GetEnemyHealthMultiplier(); }
                                                 set { _maxHealth = value; } }
@@ -306,12 +305,12 @@ public abstract class Enemy : MonoBehaviour
 			return;
 		}
 
-		// Status effects
-		if(HasStatusEffect(StatusEffect.Poison))
+		// Status effects tick only while alive; a dead enemy may still be playing its death
+		if(HasStatusEffect(StatusEffect.Poison) && this.health > 0)
 		{
 			UpdatePoison();
 		}
-		if(HasStatusEffect(StatusEffect.Burning))
+		if(HasStatusEffect(StatusEffect.Burning) && this.health > 0)
 		{
 			UpdateBurning();
 		}
@@ -561,6 +560,8 @@ public abstract class Enemy : MonoBehaviour
 	public void SelfDestruct()
 	{
 		AudioManager.instance.PlaySound(this.selfDestructClip);
+		// A frozen enemy gives back its ice before it is recycled
+		RemoveStatusEffect(StatusEffect.Freeze);
 		Die(false);
 	}
 	#endregion
@@ -740,8 +741,8 @@ public abstract class Enemy : MonoBehaviour
 
 	private IEnumerator DefaultKnockbackMotionRoutine(float knockbackDistance)
 	{
-		// Custom motion
-		yield return StartCoroutine(CustomKnockbackMotionRoutine(knockbackDistance));
+		// Custom motion, run inside this routine so that stopping it stops the motion too
+		yield return CustomKnockbackMotionRoutine(knockbackDistance);
 
 		// After motion has concluded
 		DefaultPostknockbackAction();
@@ -941,7 +942,7 @@ public abstract class Enemy : MonoBehaviour
 
 		this._upgrades.Add(upgrade);
 
-		this.maxHealth *= upgrade.healthMultiple;
+		this._maxHealth *= upgrade.healthMultiple;
 		// Gaining an upgrade fully heals the enemy to the new maximum.
 		this.health = this.maxHealth;
 

@@ -615,7 +615,7 @@ public class EnemyFinalBoss : Enemy
                 break;
 
             case 3:
-                float speedPercent = Speed_Easing_Duration * _currentBehaviorStepTime;
+                float speedPercent = _currentBehaviorStepTime / Speed_Easing_Duration;
                 moveSpeed = Rotate_Speed * Mathf.Pow(speedPercent, 2);
                 gameObject.RotateAroundBeast(moveSpeed, _isCounterClockwise, Safe_Distance, true, true, out unused);
 

@@ -69,7 +69,7 @@ public class EnemyHealth : Enemy
         {
             MoveTowardsBeast();
         }
-        else if (Vector2.Distance(transform.localPosition, MapManager.instance.GetSpawnLocalPosition(spawner)) < Spawn_Invincibility_Time + Mathf.Abs(laneOffset.x))
+        else if ((Vector2)transform.localPosition == (Vector2)MapManager.instance.GetSpawnLocalPosition(spawner) + laneOffset)
         {
            
             Die(false);

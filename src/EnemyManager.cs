@@ -288,13 +288,14 @@ public class EnemyManager : MonoBehaviour {
         }
 
         if (GameManager.instance.currentDifficulty == Constants.Difficulty.Normal) {
-            // Normal resets to the three easy types. Other difficulties keep adding to the
-            // existing list, so the list is not reset between runs.
+            // Normal uses the three easy types.
             _bossSpawnPool = new List<EnemyType>(Boss_Spawn_Pool_Easy);
         }
         else {
-            // The pool is filled with random distinct spawnable types until it reaches 4, or 5 on
-            // Insane. The loop never ends if there are fewer distinct spawnable types than that.
+            // The pool starts again from the easy types and is filled with random distinct
+            // spawnable types until it reaches 4, or 5 on Insane. The loop never ends if there are
+            // fewer distinct spawnable types than that.
+            _bossSpawnPool = new List<EnemyType>(Boss_Spawn_Pool_Easy);
             int poolSize = GameManager.instance.currentDifficulty == Constants.Difficulty.Insane ? 5 : 4;
             while (_bossSpawnPool.Count < poolSize) {
                 EnemyType enemyType = EpicRandom.GetRandomElementOfList<EnemyType>(spawnableEnemies);
@@ -321,10 +322,14 @@ public class EnemyManager : MonoBehaviour {
             ObjectPool.DestroyAll(GetEnemyHealthBar(healthBarType));
         }
 
-        // Tagged objects outside the pools, such as tutorial enemies, are destroyed directly.
+        // Tagged objects outside the pools, such as tutorial enemies, are destroyed directly; the
+        // kept types stay between waves.
         GameObject[] tutorialEnemyObjects = GameObject.FindGameObjectsWithTag(Constants.ObjectTag.Enemy.ToString());
         foreach (GameObject fallerObject in tutorialEnemyObjects) {
-            Destroy(fallerObject);
+            Enemy fallerEnemy = fallerObject.GetComponent<Enemy>();
+            if (isGameOver || fallerEnemy == null || !IsEnemyKeptOnWaveOver(fallerEnemy.enemyType)) {
+                Destroy(fallerObject);
+            }
         }
 
         // The cache is cleared, so the next run reloads prefabs from Resources.

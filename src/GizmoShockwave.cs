@@ -47,6 +47,10 @@ public class GizmoShockwave : Gizmo
 
 	protected override void InteractWithEnemyWeaponOnEnter(EnemyWeapon enemyWeapon)
 	{
+		if (_beastScript == null)
+		{
+			return;
+		}
 		enemyWeapon.GetHit(shockwaveDamage);
 	}
 }

@@ -210,8 +210,8 @@ public class MapManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A random sideways (x) offset, the same for every lane, so that an enemy walking back to its
-    /// spawner ends within its offset's x of it (EnemyHealth).
+    /// A random sideways (x) offset, the same for every lane; an enemy walking back to its spawner
+    /// ends at the spawner plus its offset (EnemyHealth).
     /// </summary>
     public Vector2 GetRandomLaneOffset(Spawner spawner)
     {

@@ -687,8 +687,9 @@ public class WaveManager : MonoBehaviour {
         //We want the minimum possible spawn number to spawn a health bot to be around 20% of the wave
         int minNumSpawnsBeforeHealthBot = Mathf.FloorToInt(enemiesToSpawnThisWave * 0.2f);
 
-        //We want the max number of spawns before health to keep up with the number left til wave is over
-        int maxNumSpawnsBeforeHealthBot = Mathf.FloorToInt((float)(enemiesToSpawnThisWave - _manuallySpawnedEnemyCount) / healthBotsLeftThisWave);
+        //We want the max number of spawns before health to keep up with the number left til wave is over.
+        //The bot comes on the auto-spawn after the countdown runs out, so one spawn is held back for it
+        int maxNumSpawnsBeforeHealthBot = Mathf.FloorToInt((float)(enemiesToSpawnThisWave - _autoSpawnedEnemyCount - 1) / healthBotsLeftThisWave);
 
         _spawnsTilHealthEnemy = EpicRandom.Range(minNumSpawnsBeforeHealthBot, maxNumSpawnsBeforeHealthBot);
     }

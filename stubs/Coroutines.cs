@@ -24,6 +24,10 @@ namespace UnityEngine
         /// The coroutine that waits for this one to end.
         /// </summary>
         internal Coroutine waiter;
+        /// <summary>
+        /// Started by a yield of an IEnumerator: it runs as part of its waiter and stops with it.
+        /// </summary>
+        internal bool nested;
 
         internal Coroutine()
         {

@@ -409,6 +409,13 @@ namespace UnityEngine
                     c.done = true;
                 }
             }
+            foreach (Coroutine c in _coroutines)
+            {
+                if (c.nested && c.waiter != null && c.waiter.done)
+                {
+                    c.done = true;
+                }
+            }
         }
 
         static void RunCoroutines()
@@ -494,6 +501,7 @@ namespace UnityEngine
                         break;
                     case IEnumerator nested:
                         Coroutine inner = StartCoroutine(c.owner, nested);
+                        inner.nested = true;
                         c.waitingOn = inner;
                         if (!inner.done)
                         {

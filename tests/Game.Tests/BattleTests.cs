@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
@@ -151,6 +152,45 @@ public class BattleTests
     }
 
     [Fact]
+    public void EnemiesOnHardScaleUpgradesOnceHealthBotsWalkHomeAndTheDeadTakeNoMoreTicks()
+    {
+        JsonObject save = GameRun.PlayedSave(0);
+        save["difficultyCompletion"] = new JsonObject { [((int)BeastManager.BeastType.BioHazard).ToString()] = (int)Constants.Difficulty.Normal };
+        var run = new GameRun(save);
+        run.Tap("TitleUIManager/btnPlay", 4);
+        run.Tap("beastSelect_HIGH/btnHard");
+        run.Tap("beastSelect_HIGH/btnPlay", 6);
+        run.Tap("LoadingOverlayUIManager/btnTapToContinue", 3);
+
+        Enemy guard = WaveManager.instance.SpawnEnemy(EnemyManager.EnemyType.Guard).GetComponent<Enemy>();
+        float maxHealth = guard.maxHealth;
+        guard.AddUpgrade(EnemyUpgrade.allUpgrades.Find(upgrade => upgrade.statusEffect == Enemy.StatusEffect.ExtraHp));
+        Assert.Equal(maxHealth * 2, guard.maxHealth, 3);
+
+        int hits = 0;
+        Enemy.onTakeDamage += damage => { if (damage.enemy == guard) hits++; };
+        guard.hasDeathState = true;
+        guard.ApplyPoison(100, 1);
+        guard.TakeDamage(10000, 0, 0, false, false, false, false, false, null, null);
+        Player.Run(1);
+        Assert.Equal(1, hits);
+
+        Enemy bot = WaveManager.instance.SpawnEnemy(EnemyManager.EnemyType.Health).GetComponent<Enemy>();
+        Vector2 home = (Vector2)MapManager.instance.GetSpawnLocalPosition(bot.spawner) + bot.laneOffset;
+        Vector2 leftAt = Vector2.zero;
+        Enemy.onDeath += death => { if (death.enemy == bot) leftAt = bot.transform.localPosition; };
+        GameRun.WaitFor(() => !bot.gameObject.activeSelf, 10);
+        Assert.Equal(home, leftAt);
+
+        bot = WaveManager.instance.SpawnEnemy(EnemyManager.EnemyType.Health).GetComponent<Enemy>();
+        EnemyManager.instance.CleanUp(false);
+        Player.Run(0.1f);
+        Assert.True(guard == null);
+        Assert.True(bot != null && bot.gameObject.activeSelf);
+        Assert.Empty(Player.exceptions);
+    }
+
+    [Fact]
     public void SerumsBetweenWavesHealStrengthenAndReroll()
     {
         JsonObject save = GameRun.PlayedSave(0);
@@ -229,6 +269,9 @@ public class BattleTests
         Player.Run(1);
         Assert.Equal(1, Time.timeScale);
 
+        GameRun.beast.health = 1;
+        GameRun.Take(Mutation.MutId.LowHpShield);
+        Assert.True(GameRun.beast.isShielded);
         run.Tap("OptionsUIManager/btnSettings");
         run.Tap("SettingsUIManager/btnGiveUp");
         Assert.Equal(0, GameRun.beast.health);
@@ -288,6 +331,8 @@ public class BattleTests
     {
         GameRun run = GameRun.StartFirstRun();
         run.BreakOut();
+        var healthBotsLeft = new List<int>();
+        WaveManager.onLastEnemyKilled += () => healthBotsLeft.Add(WaveManager.instance.healthBotsLeftThisWave);
         while (!WaveManager.instance.isFinalWave)
         {
             run.FightUntil(() => GameRun.IsActive("WaveOverUIManager"), 300);
@@ -295,6 +340,7 @@ public class BattleTests
             run.Tap("WaveOverUIManager/btnMutateOption1");
             run.Tap("WaveOverUIManager/btnMutate", 4);
         }
+        Assert.All(healthBotsLeft, left => Assert.Equal(0, left));
         EnemyFinalBoss boss = null;
         GameRun.WaitFor(() => (boss = GameRun.Targets().OfType<EnemyFinalBoss>().FirstOrDefault()) != null, 30);
         float health = boss.health;

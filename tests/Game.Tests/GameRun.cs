@@ -139,6 +139,17 @@ sealed class GameRun
         FightUntil(() => WaveManager.instance.currentWave == 1, 20);
     }
 
+    /// <summary>
+    /// Takes the mutation as the wave over screen does: its preview, then its confirm.
+    /// </summary>
+    public static void Take(Mutation.MutId id)
+    {
+        Mutation mutation = MutationManager.instance.GetMutationById(id);
+        mutation.DoPreviewActions();
+        mutation.DoConfirmActions();
+        Player.Run(0.05f);
+    }
+
     public static Beast beast { get { return GameManager.instance.activeBeastClass; } }
 
     /// <summary>

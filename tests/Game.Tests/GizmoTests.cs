@@ -14,7 +14,7 @@ public class GizmoTests
     {
         GameRun run = GameRun.StartPlayedRun(GameRun.PlayedSave(0));
         run.BreakOut();
-        Take(Mutation.MutId.SpecialMines);
+        GameRun.Take(Mutation.MutId.SpecialMines);
         GameObject mine = GameObject.Find("GizmoMine(Clone)");
         Vector3 placed = mine.transform.localPosition;
 
@@ -29,7 +29,7 @@ public class GizmoTests
     {
         GameRun run = GameRun.StartPlayedRun(GameRun.PlayedSave(0));
         run.BreakOut();
-        Take(Mutation.MutId.OrbiterBomb);
+        GameRun.Take(Mutation.MutId.OrbiterBomb);
         GameObject fly = GameObject.Find("GizmoOrbiterBomb(Clone)");
         Vector2 start = fly.transform.localPosition;
         Player.Run(0.5f);
@@ -49,14 +49,6 @@ public class GizmoTests
         Assert.False(shot.activeSelf);
         Assert.False(fly.activeSelf);
         Assert.Empty(Player.exceptions);
-    }
-
-    static void Take(Mutation.MutId id)
-    {
-        Mutation mutation = MutationManager.instance.GetMutationById(id);
-        mutation.DoPreviewActions();
-        mutation.DoConfirmActions();
-        Player.Run(0.05f);
     }
 
     /// <summary>
