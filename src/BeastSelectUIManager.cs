@@ -142,6 +142,16 @@ public class BeastSelectUIManager : MonoBehaviour {
         Close();
 	}
 
+	void OnDestroy() {
+        GameHubUIManager.onClickBeasts -= HandleClick_GameHub_Beasts;
+        GameHubUIManager.onClickShop -= HandleClick_GameHub_Shop;
+        GameHubUIManager.onClickSettings -= HandleClick_GameHub_Settings;
+
+        LoadingDoorsUIManager.onLoad_NewGame -= HandleLoad_NewGame;
+
+        Serum.onInventoryUpdate -= HandleEvent_Serum_InventoryUpdate;
+	}
+
 	void Start() {
 
         // Start runs after Awake has set _panelContentPixelWidth, which the scale below needs.
@@ -412,9 +422,13 @@ public class BeastSelectUIManager : MonoBehaviour {
 	private void ResetDetails (bool recycleBeastPreview = false) {
 		_selectedAvatar = null;
 		btnPlay.interactable = false;
+		textBeastName.text = string.Empty;
 		textUnlockBeastName.text = string.Empty;
 		textBeastPower.text = string.Empty;
 		textHighscore.text = string.Empty;
+		textBestCombo.text = string.Empty;
+		textEnemiesKilled.text = string.Empty;
+		textWins.text = string.Empty;
 		textUnlockPrice.text = string.Empty;
 
 		if(recycleBeastPreview) {
@@ -446,8 +460,7 @@ public class BeastSelectUIManager : MonoBehaviour {
 
 			if (avatar == null) {
 				Debug.LogError ("Avatar is Null when attempting to update locks");
-				// A single bad entry ends the loop, so later avatars keep their old lock display.
-				return;
+				continue;
 			}
 
 			if (avatar.isUnlocked) {

@@ -36,6 +36,13 @@ public class ComboUIManager : MonoBehaviour
     Open();
   }
 
+  private void OnDestroy()
+  {
+    Beast.onComboChange -= HandleEvent_Beast_ComboChange;
+    GameManager.onEndGameCleanup -= HandleEvent_GameManager_EndGameCleanup;
+    LoadingDoorsUIManager.onLoad_NewGame -= HandleLoad_NewGame;
+  }
+
   public void Start()
   {
     // Captured in Start, before Close deactivates the object, so every pulse grows from and
@@ -55,6 +62,9 @@ public class ComboUIManager : MonoBehaviour
   public void Close()
   {
     ResetText();
+    // Deactivation stops a running pulse, so its end is done here
+    ResetScale();
+    _isPulsing = false;
     gameObject.SetActive(false);
   }
 
@@ -105,9 +115,8 @@ public class ComboUIManager : MonoBehaviour
   }
 
   /// <summary>
-  /// Grows x and y by up to Pulse_Scale_Increase and back over Pulse_Duration in total. Each half
-  /// runs only Pulse_Duration / 2, so the peak is about 0.05 (0.125 / 0.25 * 0.1), not the full
-  /// 0.1.
+  /// Grows x and y by up to Pulse_Scale_Increase and back over Pulse_Duration in total, each half
+  /// in Pulse_Duration / 2.
   /// </summary>
   private IEnumerator Pulse()
   {
@@ -119,7 +128,7 @@ public class ComboUIManager : MonoBehaviour
     {
       elapsedTime += Time.deltaTime;
 
-      Single scaleIncrease = ((elapsedTime / Pulse_Duration) * Pulse_Scale_Increase);
+      Single scaleIncrease = ((elapsedTime / (Pulse_Duration / 2)) * Pulse_Scale_Increase);
       scaleIncrease = Mathf.Clamp(scaleIncrease, 0f, Pulse_Scale_Increase);
 
       scaleVector.x = scaleIncrease;
@@ -136,9 +145,8 @@ public class ComboUIManager : MonoBehaviour
     {
       elapsedTime += Time.deltaTime;
 
-      // Starts near 0.1 and falls toward 0.05, so the shrink half begins with a jump from about
-      // 0.05 up to about 0.1; the final assignment below snaps the scale back to the saved value.
-      Single scaleIncrease = Pulse_Scale_Increase - ((elapsedTime / Pulse_Duration) * Pulse_Scale_Increase);
+      // Falls from the peak back to 0; the final assignment below sets the saved scale exactly.
+      Single scaleIncrease = Pulse_Scale_Increase - ((elapsedTime / (Pulse_Duration / 2)) * Pulse_Scale_Increase);
       scaleIncrease = Mathf.Clamp(scaleIncrease, 0f, Pulse_Scale_Increase);
 
       scaleVector.x = scaleIncrease;

@@ -71,6 +71,13 @@ public class CurrencyShopUIManager : MonoBehaviour
     Close();
   }
 
+  private void OnDestroy()
+  {
+    GameHubUIManager.onClickBuyCurrency -= HandleClick_GameHub_BuyCurrency;
+
+    PlayerManager.onBioBitsUpdate -= HandleEvent_PlayerManager_BioBitsUpdate;
+  }
+
   private void Start()
   {
     UpdateBioBits(PlayerManager.instance.totalBioBits);

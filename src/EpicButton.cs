@@ -208,6 +208,17 @@ public class EpicButton : MonoBehaviour, IPointerClickHandler, IPointerDownHandl
         selectedInGroup = false;
     }
 
+    /// <summary>
+    /// A destroyed button leaves its group.
+    /// </summary>
+    void OnDestroy()
+    {
+        if (_groupId != BtnGroups.None)
+        {
+            _btnGroups[_groupId].RemoveAll(btn => btn == this);
+        }
+    }
+
     public void OnPointerClick(PointerEventData eventData)
     {
         if (interactable == false)

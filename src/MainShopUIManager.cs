@@ -116,6 +116,14 @@ public class MainShopUIManager : MonoBehaviour {
 		Close();
 	}
 
+	void OnDestroy() {
+		GameHubUIManager.onClickBeasts -= HandleClick_GameHub_Beasts;
+		GameHubUIManager.onClickShop -= HandleClick_GameHub_Shop;
+		GameHubUIManager.onClickSettings -= HandleClick_GameHub_Settings;
+
+		MutationManager.onMutationLoadComplete -= HandleEvent_MutationManager_MutationLoadComplete;
+	}
+
 
 	//////////////////////////////////////////////////
 	//////////////////////////////////////////////////

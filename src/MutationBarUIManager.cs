@@ -25,8 +25,8 @@ public class MutationBarUIManager : MonoBehaviour
 
     private void Awake()
     {
-        // The last instance to wake wins; handlers are subscribed to static events and never
-        // removed here.
+        // The last instance to wake wins; handlers are subscribed to static events until it is
+        // destroyed.
         _instance = this;
         LoadingDoorsUIManager.onLoad_NewGame += HandleLoad_NewGame;
         GameManager.onEndGameCleanup += HandleEvent_GameManager_EndGameCleanup;
@@ -34,6 +34,13 @@ public class MutationBarUIManager : MonoBehaviour
         Open();
         // Starts empty so a reused scene never shows icons from a previous run.
         ClearAllMutations();
+    }
+
+    private void OnDestroy()
+    {
+        LoadingDoorsUIManager.onLoad_NewGame -= HandleLoad_NewGame;
+        GameManager.onEndGameCleanup -= HandleEvent_GameManager_EndGameCleanup;
+        Mutation.onMutationSelect -= HandleEvent_Mutation_MutationSelect;
     }
 
     private void Open()

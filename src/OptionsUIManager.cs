@@ -21,7 +21,7 @@ public class OptionsUIManager : MonoBehaviour
 
 		btnSettings.onClick += ClickSettings;
 
-		// Handlers are static events, never removed here.
+		// Handlers are static events, removed in OnDestroy.
 		SettingsUIManager.onClickGiveUp += HandleClick_Settings_Quit;
 
 		LoadingDoorsUIManager.onLoad_NewGame += HandleLoad_NewGame;
@@ -32,6 +32,18 @@ public class OptionsUIManager : MonoBehaviour
 		Beast.onDeath += HandleEvent_Beast_Death;
 
 		Close ();
+	}
+
+	void OnDestroy ()
+	{
+		SettingsUIManager.onClickGiveUp -= HandleClick_Settings_Quit;
+
+		LoadingDoorsUIManager.onLoad_NewGame -= HandleLoad_NewGame;
+
+		WaveManager.onWaveStart -= HandleEvent_WaveStart;
+		WaveManager.onLastEnemyKilled -= HandleEvent_Wave_LastEnemyKilled;
+
+		Beast.onDeath -= HandleEvent_Beast_Death;
 	}
 
 	// open

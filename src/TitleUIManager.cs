@@ -36,6 +36,11 @@ public class TitleUIManager : MonoBehaviour
         Open();
     }
 
+    private void OnDestroy()
+    {
+        SaveManager.onSavingNowOk -= HandleEvent_SaveManager_SavingNowOk;
+    }
+
     void Update()
     {
         // ask to quit on escape key
@@ -44,8 +49,8 @@ public class TitleUIManager : MonoBehaviour
             ConfirmUIManager.instance.OpenQuitConfirm();
         }
 
-        // Space bypasses the button and triggers play even while btnPlay is not interactable.
-        if (Input.GetKeyDown(KeyCode.Space))
+        // Space presses Play, once Play is interactable.
+        if (Input.GetKeyDown(KeyCode.Space) && this.btnPlay.interactable)
         {
             this.ClickPlay(this.btnPlay);
         }

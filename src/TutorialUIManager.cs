@@ -59,8 +59,7 @@ public class TutorialUIManager : MonoBehaviour
 
 
     /// <summary>
-    /// Set per notification and run at the end of Close, so it also fires for the Close that Awake
-    /// triggers if one were already stored.
+    /// Set per notification and run once, at the end of the Close that follows.
     /// </summary>
     private CloseFunction _tutorialCloseFunction = null;
     private RectTransform _rectTransformFocusObject;
@@ -125,10 +124,12 @@ public class TutorialUIManager : MonoBehaviour
         gameObject.SetActive(false);
 
         // Callback runs after the overlay is already hidden, so it may open another notification
-        // without being undone by this Close.
+        // without being undone by this Close. It runs once: a later Close does not repeat it.
         if (_tutorialCloseFunction != null)
         {
-            _tutorialCloseFunction();
+            CloseFunction tutorialCloseFunction = _tutorialCloseFunction;
+            _tutorialCloseFunction = null;
+            tutorialCloseFunction();
         }
 
     }
@@ -150,6 +151,13 @@ public class TutorialUIManager : MonoBehaviour
         normalSystem.SetActive(true);
         _canvasGroupImageGradient.alpha = gradientAlpha;
         _canvasGroupImageGradient.blocksRaycasts = gradientBlocksRaycasts;
+
+        // An element still lifted by an earlier notification goes back under its parent first
+        if (_rectTransformFocusObject != null && _rectTransformOriginalParent != null)
+        {
+            _rectTransformFocusObject.SetParent(_rectTransformOriginalParent, true);
+            _rectTransformOriginalParent = null;
+        }
 
         // Setup focus object
         if (focusObject != null)

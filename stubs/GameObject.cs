@@ -1,7 +1,7 @@
 // Stand-in for Unity's GameObject: a plain, headless replacement written for this project.
 // Every GameObject here carries a RectTransform as its transform. Activation runs the lifecycle
 // as Unity does: Awake once on first activation (after the placeholders are filled), OnEnable and
-// OnDisable as the object's active-in-hierarchy state changes.
+// OnDisable as the object's active-in-hierarchy state changes, OnDestroy on an awoken one's destroy.
 using System;
 using System.Collections.Generic;
 
@@ -224,6 +224,10 @@ namespace UnityEngine
             }
             foreach (Component c in components)
             {
+                if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed)
+                {
+                    Player.SendMessage(mb, "OnDestroy");
+                }
                 c.destroyed = true;
             }
             destroyed = true;

@@ -190,6 +190,10 @@ namespace UnityEngine
                 else if (obj is Component c)
                 {
                     (c as Behaviour)?.Deactivate();
+                    if (c is MonoBehaviour mb && mb.awoken)
+                    {
+                        SendMessage(mb, "OnDestroy");
+                    }
                     c.gameObject.components.Remove(c);
                     c.destroyed = true;
                 }

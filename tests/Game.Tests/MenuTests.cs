@@ -28,8 +28,9 @@ public class MenuTests
 
         Player.Start(typeof(SceneBuilder).Assembly, run.saveFolder);
         Assert.False(GameRun.IsTappable("TitleUIManager/btnPlay"));
-        Player.Run(1);
+        run.Key(KeyCode.Space, 6);
         Assert.True(GameRun.IsTappable("TitleUIManager/btnPlay"));
+        Assert.Null(GameManager.instance.activeBeastClass);
         Assert.Empty(Player.exceptions);
     }
 
