@@ -156,11 +156,8 @@ public class BattleTests
     {
         JsonObject save = GameRun.PlayedSave(0);
         save["difficultyCompletion"] = new JsonObject { [((int)BeastManager.BeastType.BioHazard).ToString()] = (int)Constants.Difficulty.Normal };
-        var run = new GameRun(save);
-        run.Tap("TitleUIManager/btnPlay", 4);
-        run.Tap("beastSelect_HIGH/btnHard");
-        run.Tap("beastSelect_HIGH/btnPlay", 6);
-        run.Tap("LoadingOverlayUIManager/btnTapToContinue", 3);
+        GameRun.StartPlayedRun(save, "btnHard");
+        Assert.Equal(Constants.Difficulty.Hard, GameManager.instance.currentDifficulty);
 
         Enemy guard = WaveManager.instance.SpawnEnemy(EnemyManager.EnemyType.Guard).GetComponent<Enemy>();
         float maxHealth = guard.maxHealth;

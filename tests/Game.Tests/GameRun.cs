@@ -104,12 +104,17 @@ sealed class GameRun
 
     /// <summary>
     /// A run from the hub, on a save in which a first game was played: BioHazard on Normal, as
-    /// beast select offers it, with the doors tapped open.
+    /// beast select offers it, or on the difficulty of the button named, with the doors tapped
+    /// open.
     /// </summary>
-    public static GameRun StartPlayedRun(JsonObject save)
+    public static GameRun StartPlayedRun(JsonObject save, string difficultyButton = null)
     {
         var run = new GameRun(save);
         run.Tap("TitleUIManager/btnPlay", 4);
+        if (difficultyButton != null)
+        {
+            run.Tap("beastSelect_HIGH/" + difficultyButton);
+        }
         run.Tap("beastSelect_HIGH/btnPlay", 6);
         run.Tap("LoadingOverlayUIManager/btnTapToContinue", 3);
         return run;
