@@ -66,14 +66,14 @@ public class SerumManager : MonoBehaviour
 		return serumLookup;
 	}
 
-	private void PrintMissingSerums(Dictionary<int, Serum> mutations)
+	private void PrintMissingSerums(Dictionary<int, Serum> serums)
 	{
 		//Check for missing serum ids
-		System.Array mutationIds = System.Enum.GetValues (typeof(Serum.SerumId));
-		for (int j = 0; j < mutationIds.Length; j++)
+		System.Array serumIds = System.Enum.GetValues (typeof(Serum.SerumId));
+		for (int j = 0; j < serumIds.Length; j++)
 		{
-			object currentMutation = mutationIds.GetValue (j);
-			if ((Mutation.MutId)(int)currentMutation == Mutation.MutId.Default)
+			object currentSerumId = serumIds.GetValue (j);
+			if ((Serum.SerumId)currentSerumId == Serum.SerumId.Empty)
 			{
 				continue; //Don't worry about empty ids
 			}
@@ -83,11 +83,11 @@ public class SerumManager : MonoBehaviour
 			{
 				// Reading the key throws KeyNotFoundException for an id with no serum. The
 				// self-assignment only exists to trigger that check.
-				mutations[(int)currentMutation] = mutations[(int)currentMutation];
+				serums[(int)currentSerumId] = serums[(int)currentSerumId];
 			}
 			catch (KeyNotFoundException)
 			{
-				Debug.LogWarning ("WARNING: Possible missing Serum definition for '" + (Serum.SerumId)(int)currentMutation + "'");
+				Debug.LogWarning ("WARNING: Possible missing Serum definition for '" + currentSerumId + "'");
 			}
 		}
 	}
