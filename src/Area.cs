@@ -60,7 +60,7 @@ public class Area
     /// <summary>
     /// Used to prevent a difficulty area (Hard, Insane, etc.) from showing up in the hub scene during normal play. Set to false to include in the hub, or true to exclude.
     /// </summary>
-    public bool boolTest;
+    public bool excludeFromHub;
 
     public Area()
     {
@@ -89,7 +89,7 @@ public class Area
         nextPossibleAreaIds = new List<AreaId>() { AreaId.None };
 
         // Defaults to excluded from the hub. Set it to false for areas the hub should list.
-        boolTest = true;
+        excludeFromHub = true;
     }
 
     /// <summary>

@@ -159,7 +159,7 @@ public class AreaManager : MonoBehaviour
 			name = First_Area_Name,
 			areaId = Area.AreaId.Tutorial,
 			mapId = MapManager.MapId.BeastBin,
-			boolTest = false,
+			excludeFromHub = false,
 			enemyTypes = new List<EnemyManager.EnemyType>() {
                 EnemyManager.EnemyType.Scientist,
 				EnemyManager.EnemyType.TutorialUL,
