@@ -329,7 +329,7 @@ public abstract class Beast : MonoBehaviour
         }
         set
         {
-            bool hpEventFlag = false;
+            bool healthChanged = false;
             // Taken damage
             if (value < _health && !_isInvincibleFromHit && !_isInvincibleFromPower)
             {
@@ -395,7 +395,7 @@ public abstract class Beast : MonoBehaviour
                 // already started; a hit that leaves health at or below 0 when it was already 0
                 // stores the value and still fires the event.
                 _health = value;
-                hpEventFlag = true;
+                healthChanged = true;
             }
             // If we're gaining health.
             else if (value > _health) {
@@ -414,12 +414,12 @@ public abstract class Beast : MonoBehaviour
                 }
 
                 _health = value;
-                hpEventFlag = true;
+                healthChanged = true;
             }
 
             // Clamp health loss and gain between 0 and maxHealth.
             _health = Mathf.Clamp(_health, 0, maxHealth);
-            if (hpEventFlag && onHealthChange != null)
+            if (healthChanged && onHealthChange != null)
             {
                 onHealthChange(health, maxHealth);
             }
@@ -1339,8 +1339,8 @@ public abstract class Beast : MonoBehaviour
         {
             GameObject critExplosion = GizmoManager.instance.CreateGizmo(GizmoManager.GizmoType.DamageExplosion);
             MapManager.instance.ParentObjectToLoader(critExplosion, MapManager.MapLoader.High, enemy.transform.localPosition, Quaternion.identity, true);
-            float damage = GetTotalMutationValue(Mutation.BehaviorType.CritsplosionDamage);
-            critExplosion.GetComponent<GizmoDamageExplosion>().Init(damage);
+            float critsplosionDamage = GetTotalMutationValue(Mutation.BehaviorType.CritsplosionDamage);
+            critExplosion.GetComponent<GizmoDamageExplosion>().Init(critsplosionDamage);
 
             _critsplosionCooldown = GetTotalMutationValue(Mutation.BehaviorType.CritsplosionCooldown);
         }
@@ -1374,7 +1374,7 @@ public abstract class Beast : MonoBehaviour
         health = maxHealth;
 
         powerCooldown = _basePowerCooldown;
-        currentPowerCooldown = (powerCooldown); // start on cd before beast power is equippable
+        currentPowerCooldown = powerCooldown; // start on cd before beast power is equippable
         // Kept stopped until the tutorial or a wave start enables timers, so the initial cooldown
         // doesn't run down early.
         areBeastTimersStopped = true; // Tutorial wave is not yet enabled/announced
@@ -1586,7 +1586,7 @@ public abstract class Beast : MonoBehaviour
             while (transform.localPosition != cornerPosition)
             {
                 Vector2 beastPosition = new Vector2(transform.localPosition.x, transform.localPosition.y);
-                Vector3 newBeastPosition2D = Vector2.MoveTowards(beastPosition, cornerPosition, Time.deltaTime * speed);
+                Vector2 newBeastPosition2D = Vector2.MoveTowards(beastPosition, cornerPosition, Time.deltaTime * speed);
                 transform.localPosition = new Vector3(newBeastPosition2D.x, newBeastPosition2D.y, transform.localPosition.z);
                 // Speed rises by 10 per second, so the exit accelerates from 5.
                 speed += 10 * Time.deltaTime;

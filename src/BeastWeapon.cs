@@ -124,14 +124,14 @@ public abstract class BeastWeapon : MonoBehaviour
         }
 
         // Whether the weapon counts as making contact depends on the enemy shot's own flags.
-        bool destroyOnContact = enemyWeapon.destroyOnWeaponCollide;
-        bool reflectOnContact = enemyWeapon.reflectOnWeaponCollide;
+        bool isShotDestroyed = enemyWeapon.destroyOnWeaponCollide;
+        bool isShotReflected = enemyWeapon.reflectOnWeaponCollide;
         Beast beast = GameManager.instance.activeBeastClass;
 
         enemyWeapon.GetHit(weaponDamage, beast.critChance);
         // Shots that are neither destroyed nor reflected take damage but do not complete the
         // attack or recycle this weapon.
-        if (destroyOnContact || reflectOnContact)
+        if (isShotDestroyed || isShotReflected)
         {
             MakeContact();
         }

@@ -68,8 +68,7 @@ public class BeastWeaponFireball : BeastWeapon
 
         Vector2 newPosition = Vector2.MoveTowards(start, end, travelDistance);
         // Only x and y move; the original z is kept for draw order.
-        Vector3 moveTowards = new Vector3(newPosition.x, newPosition.y, transform.localPosition.z);
-        transform.localPosition = moveTowards;
+        transform.localPosition = new Vector3(newPosition.x, newPosition.y, transform.localPosition.z);
 	}
 
     public override void CustomSpawnLogic()
