@@ -210,10 +210,7 @@ public abstract class Enemy : MonoBehaviour
 	public int scoreValue					{ get { return _scoreValue; } set { _scoreValue = value; } }
 	public float knockbackMultiplier		{ get { return _knockbackMultiplier; } set { _knockbackMultiplier = value; } }
 	public float knockbackStun				{ get {
-			var stun		= _knockbackStun;
-			var additional	= DifficultyHelper.GetKnockbackStunMultiplier();
-			var total		= stun * additional;
-			return total;
+			return _knockbackStun * DifficultyHelper.GetKnockbackStunMultiplier();
 		} set { _knockbackStun = value; } }
 	public bool doesIgnoreOffset			{ get { return _doesIgnoreOffset; } protected set { _doesIgnoreOffset = value; } }
 
@@ -468,9 +465,8 @@ public abstract class Enemy : MonoBehaviour
 		// popup.
 		var lowBound	= Mathf.RoundToInt(damage * (1 - Damage_Variance_Percent));
 		var upBound		= Mathf.RoundToInt(damage * (1 + Damage_Variance_Percent));
-		var returnValue	= EpicRandom.Range(lowBound, upBound);
 
-		return returnValue;
+		return EpicRandom.Range(lowBound, upBound);
 	}
 	#endregion
 
@@ -807,13 +803,13 @@ public abstract class Enemy : MonoBehaviour
 	{
 		var loc = this.transform.localPosition;
 
-        var bombObject = WaveManager.instance.SpawnEnemy(spawnedEnemyType, loc, false, hasSpawnInvincibility);
-		var enemyBomb = bombObject.GetComponent<Enemy>();
+        var spawnedObject = WaveManager.instance.SpawnEnemy(spawnedEnemyType, loc, false, hasSpawnInvincibility);
+		var spawnedEnemy = spawnedObject.GetComponent<Enemy>();
 
-		enemyBomb.spawner		= this.spawner;
-		enemyBomb.laneOffset	= this.laneOffset;
+		spawnedEnemy.spawner	= this.spawner;
+		spawnedEnemy.laneOffset	= this.laneOffset;
 
-		return bombObject;
+		return spawnedObject;
 	}
 	
 	public void HitBeast(Beast beast)

@@ -82,7 +82,7 @@ public class EnemyBomber : Enemy
 				// of 0.8s) the scale is 1.2 - 0.2*0.5 = 1.1.
 				float newScale = Flyover_Scale - (Mathf.Abs(Flyover_Scale - 1f) * (_currentBehaviorStepTime / Scale_Change_Duration));
 				transform.localScale = new Vector3(newScale, newScale, 1f);
-				gameObject.MoveTowardsPosition(MapManager.instance.beastLocalPosition, Vector2.zero, Charge_Speed / 9f);
+				gameObject.MoveTowardsPosition(MapManager.instance.beastLocalPosition, Vector2.zero, Slow_Speed);
 				if (_currentBehaviorStepTime <= 0) {
 					// Snaps to the exact flyover scale, since the last frame's time can go below
 					// zero and overshoot.
@@ -132,7 +132,7 @@ public class EnemyBomber : Enemy
 				// Scale shrinks from 1.2 back toward 1 as time runs down.
 				newScale = 1 + (Mathf.Abs(Flyover_Scale - 1f) * (_currentBehaviorStepTime / Scale_Change_Duration));
 				transform.localScale = new Vector3(newScale, newScale, 1f);
-				gameObject.MoveTowardsPosition(_moveTo, Vector2.zero, Charge_Speed / 9f);
+				gameObject.MoveTowardsPosition(_moveTo, Vector2.zero, Slow_Speed);
 				if (_currentBehaviorStepTime <= 0) {
 					transform.localScale = Vector3.one;
 					_currentBehaviorStep++;

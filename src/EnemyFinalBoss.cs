@@ -512,11 +512,11 @@ public class EnemyFinalBoss : Enemy
                 // The shared move speed is overwritten here. Every movement step sets its own
                 // speed, so no step depends on the previous one.
                 moveSpeed = Rotate_Speed;
-                bool unused;
-                gameObject.RotateAroundBeast(moveSpeed, _isCounterClockwise, Safe_Distance, true, true, out unused);
+                bool passedLaneMark;
+                gameObject.RotateAroundBeast(moveSpeed, _isCounterClockwise, Safe_Distance, true, true, out passedLaneMark);
                 // Each time the out flag comes back true during circling, one lane is counted
                 // down. Circling stops when the count reaches zero.
-                if (unused == true)
+                if (passedLaneMark == true)
                 {
                     _lanesToSkip--;
                 }
@@ -596,9 +596,9 @@ public class EnemyFinalBoss : Enemy
 
             case 2:
                 moveSpeed = Rotate_Speed;
-                bool unused;
-                gameObject.RotateAroundBeast(moveSpeed, _isCounterClockwise, Safe_Distance, true, true, out unused);
-                if (unused == true)
+                bool passedLaneMark;
+                gameObject.RotateAroundBeast(moveSpeed, _isCounterClockwise, Safe_Distance, true, true, out passedLaneMark);
+                if (passedLaneMark == true)
                 {
                     _lanesToSkip--;
                     // A straight missile is fired each time a lane is counted, so the number of
@@ -617,7 +617,7 @@ public class EnemyFinalBoss : Enemy
             case 3:
                 float speedPercent = _currentBehaviorStepTime / Speed_Easing_Duration;
                 moveSpeed = Rotate_Speed * Mathf.Pow(speedPercent, 2);
-                gameObject.RotateAroundBeast(moveSpeed, _isCounterClockwise, Safe_Distance, true, true, out unused);
+                gameObject.RotateAroundBeast(moveSpeed, _isCounterClockwise, Safe_Distance, true, true, out passedLaneMark);
 
                 if (CheckStepTime() == true)
                 {
@@ -685,7 +685,7 @@ public class EnemyFinalBoss : Enemy
             return;
         }
 
-        MapManager.Spawner spawner;
+        MapManager.Spawner nextSpawner;
         GameObject bomb;
 
         switch (_currentBehaviorStep)
@@ -709,8 +709,8 @@ public class EnemyFinalBoss : Enemy
             case 3:
                 // The scale grows from 1.0 to 1.2 while the step timer runs down from 0.8. At
                 // timer 0.8 it is 1.2 - 0.2 * 1 = 1.0; at timer 0.4 it is 1.1.
-                float scale = Bomb_Drop_Scale - Mathf.Abs(Bomb_Drop_Scale - 1f) * (_currentBehaviorStepTime / Scale_Change_Duration);
-                transform.localScale = new Vector3(scale, scale, 1f);
+                float newScale = Bomb_Drop_Scale - Mathf.Abs(Bomb_Drop_Scale - 1f) * (_currentBehaviorStepTime / Scale_Change_Duration);
+                transform.localScale = new Vector3(newScale, newScale, 1f);
                 moveSpeed = Slow_Speed;
                 // During the grow, the boss creeps toward the beast at slow speed before the fast
                 // pass.
@@ -744,21 +744,21 @@ public class EnemyFinalBoss : Enemy
                         _bombsToDrop = EpicRandom.Range(2, 4);
                     }
 
-                    spawner = MapManager.instance.GetRandomLaneSpawner();
+                    nextSpawner = MapManager.instance.GetRandomLaneSpawner();
 
                     float bonusTime = GameManager.instance.currentDifficulty == Constants.Difficulty.Normal ? Bomb_Handicap_Duration : 0f;
                     // Each bomb gets the same delay. For example, Normal with 2 bombs gives 0.5 +
                     // 2 * 0.15 + 0.5 = 1.3 s, and Hard with 4 bombs gives 0.5 + 0.6 + 0 = 1.1 s.
-                    float attackDelay = Bomb_Base_Duration + (_bombsToDrop * Bomb_Extra_Duration) + bonusTime;
+                    float bombAttackDelay = Bomb_Base_Duration + (_bombsToDrop * Bomb_Extra_Duration) + bonusTime;
                     for (int i = 0; i < _bombsToDrop; i++)
                     {
                         bomb = SpawnEnemyAtCurrentPosition(EnemyManager.EnemyType.Bomb);
 
-                        MapManager.instance.PlaceEnemyAtSpawner(bomb, spawner);
-                        bomb.GetComponent<Enemy>().attackDelay = attackDelay;
+                        MapManager.instance.PlaceEnemyAtSpawner(bomb, nextSpawner);
+                        bomb.GetComponent<Enemy>().attackDelay = bombAttackDelay;
                         bomb.PlaceAtDistanceFromBeast(Bomb_Start_Distance);
                         // Bombs go onto consecutive lanes, starting from a random one.
-                        spawner = MapManager.instance.GetNextLaneSpawner(spawner);
+                        nextSpawner = MapManager.instance.GetNextLaneSpawner(nextSpawner);
                     }
 
                     _currentBehaviorStep++;
@@ -782,8 +782,8 @@ public class EnemyFinalBoss : Enemy
             case 6:
                 // This reverses the grow: the timer runs down from 0.8, so the scale goes from 1.2
                 // back to 1.0.
-                scale = 1f + Mathf.Abs(Bomb_Drop_Scale - 1f) * (_currentBehaviorStepTime / Scale_Change_Duration);
-                transform.localScale = new Vector3(scale, scale, 1f);
+                newScale = 1f + Mathf.Abs(Bomb_Drop_Scale - 1f) * (_currentBehaviorStepTime / Scale_Change_Duration);
+                transform.localScale = new Vector3(newScale, newScale, 1f);
                 moveSpeed = Slow_Speed;
                 gameObject.MoveTowardsPosition(_moveTo, Vector2.zero, moveSpeed);
 
@@ -874,9 +874,9 @@ public class EnemyFinalBoss : Enemy
 
                 // The boss and the claw shrink together from 1.0 toward 0.8 as the timer runs down
                 // from 0.8, so the claw stays sized to the boss.
-                float scale = Charge_Scale + Mathf.Abs(1f - Charge_Scale) * (_currentBehaviorStepTime / Scale_Change_Duration);
-                transform.localScale = new Vector3(scale, scale, 1f);
-                _meleeWeaponObject.transform.localScale = new Vector3(scale, scale, 1f);
+                float newScale = Charge_Scale + Mathf.Abs(1f - Charge_Scale) * (_currentBehaviorStepTime / Scale_Change_Duration);
+                transform.localScale = new Vector3(newScale, newScale, 1f);
+                _meleeWeaponObject.transform.localScale = new Vector3(newScale, newScale, 1f);
 
                 moveSpeed = Slow_Speed;
                 gameObject.MoveTowardsPosition(MapManager.instance.beastLocalPosition, Vector2.zero, moveSpeed);
@@ -912,8 +912,8 @@ public class EnemyFinalBoss : Enemy
 
                 // The timer runs down from 0.8, so the scale rises from 0.8 at the start of the
                 // step to 1.0 at the end.
-                scale = 1f - Mathf.Abs(1f - Charge_Scale) * (_currentBehaviorStepTime / Scale_Change_Duration);
-                transform.localScale = new Vector3(scale, scale, 1f);
+                newScale = 1f - Mathf.Abs(1f - Charge_Scale) * (_currentBehaviorStepTime / Scale_Change_Duration);
+                transform.localScale = new Vector3(newScale, newScale, 1f);
                 moveSpeed = Slow_Speed;
                 gameObject.MoveTowardsPosition(_moveTo, Vector2.zero, moveSpeed);
 
@@ -1185,9 +1185,9 @@ public class EnemyFinalBoss : Enemy
                 weaponMoveTo = new Vector2(weaponLoader.transform.localPosition.x, weaponLoader.transform.localPosition.y - 2f);
                 _meleeWeaponObject.MoveTowardsPosition(weaponMoveTo, Vector2.zero, weaponMoveSpeed);
 
-                float scale = Charge_Scale + Mathf.Abs(1f - Charge_Scale) * (_currentBehaviorStepTime / Scale_Change_Duration);
-                transform.localScale = new Vector3(scale, scale, 1f);
-                _meleeWeaponObject.transform.localScale = new Vector3(scale, scale, 1f);
+                float newScale = Charge_Scale + Mathf.Abs(1f - Charge_Scale) * (_currentBehaviorStepTime / Scale_Change_Duration);
+                transform.localScale = new Vector3(newScale, newScale, 1f);
+                _meleeWeaponObject.transform.localScale = new Vector3(newScale, newScale, 1f);
 
                 moveSpeed = Slow_Speed;
                 gameObject.MoveTowardsPosition(MapManager.instance.beastLocalPosition, Vector2.zero, moveSpeed);
@@ -1221,8 +1221,8 @@ public class EnemyFinalBoss : Enemy
                     return;
                 }
 
-                scale = 1f - Mathf.Abs(1f - Charge_Scale) * (_currentBehaviorStepTime / Scale_Change_Duration);
-                transform.localScale = new Vector3(scale, scale, 1f);
+                newScale = 1f - Mathf.Abs(1f - Charge_Scale) * (_currentBehaviorStepTime / Scale_Change_Duration);
+                transform.localScale = new Vector3(newScale, newScale, 1f);
                 moveSpeed = Slow_Speed;
                 gameObject.MoveTowardsPosition(_moveTo, Vector2.zero, moveSpeed);
 
@@ -1417,28 +1417,28 @@ public class EnemyFinalBoss : Enemy
     private void CreateDecoys()
     {
         int spawnCount = EpicRandom.Range(1, 3);
-        MapManager.Spawner spawner;
+        MapManager.Spawner decoySpawner;
         if (spawnCount == 1)
         {
-            GameObject misc = CreateWeapon(WeaponManager.EnemyWeaponType.FinalBossDecoy, weaponLoader);
+            GameObject decoy = CreateWeapon(WeaponManager.EnemyWeaponType.FinalBossDecoy, weaponLoader);
 
             // A single decoy goes to a spawner other than the boss's own. Several decoys fill
             // consecutive lanes, starting with the lane after the boss.
-            spawner = MapManager.instance.GetRandomDifferentSpawner(this.spawner);
-            misc.transform.localPosition = MapManager.instance.GetSpawnLocalPosition(spawner);
-            misc.FaceBeast();
+            decoySpawner = MapManager.instance.GetRandomDifferentSpawner(this.spawner);
+            decoy.transform.localPosition = MapManager.instance.GetSpawnLocalPosition(decoySpawner);
+            decoy.FaceBeast();
         }
         else
         {
-            spawner = MapManager.instance.GetNextLaneSpawner(this.spawner);
+            decoySpawner = MapManager.instance.GetNextLaneSpawner(this.spawner);
 
             for (int i = 0; i < spawnCount; i++)
             {
-                GameObject misc = CreateWeapon(WeaponManager.EnemyWeaponType.FinalBossDecoy, weaponLoader);
-                misc.transform.localPosition = MapManager.instance.GetSpawnLocalPosition(spawner);
-                misc.FaceBeast();
+                GameObject decoy = CreateWeapon(WeaponManager.EnemyWeaponType.FinalBossDecoy, weaponLoader);
+                decoy.transform.localPosition = MapManager.instance.GetSpawnLocalPosition(decoySpawner);
+                decoy.FaceBeast();
 
-                spawner = MapManager.instance.GetNextLaneSpawner(spawner);
+                decoySpawner = MapManager.instance.GetNextLaneSpawner(decoySpawner);
             }
         }
     }

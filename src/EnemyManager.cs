@@ -324,11 +324,11 @@ public class EnemyManager : MonoBehaviour {
 
         // Tagged objects outside the pools, such as tutorial enemies, are destroyed directly; the
         // kept types stay between waves.
-        GameObject[] tutorialEnemyObjects = GameObject.FindGameObjectsWithTag(Constants.ObjectTag.Enemy.ToString());
-        foreach (GameObject fallerObject in tutorialEnemyObjects) {
-            Enemy fallerEnemy = fallerObject.GetComponent<Enemy>();
-            if (isGameOver || fallerEnemy == null || !IsEnemyKeptOnWaveOver(fallerEnemy.enemyType)) {
-                Destroy(fallerObject);
+        GameObject[] taggedEnemyObjects = GameObject.FindGameObjectsWithTag(Constants.ObjectTag.Enemy.ToString());
+        foreach (GameObject enemyObject in taggedEnemyObjects) {
+            Enemy enemy = enemyObject.GetComponent<Enemy>();
+            if (isGameOver || enemy == null || !IsEnemyKeptOnWaveOver(enemy.enemyType)) {
+                Destroy(enemyObject);
             }
         }
 

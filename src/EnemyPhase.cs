@@ -10,7 +10,7 @@ public class EnemyPhase : Enemy
     Color _faded = new Color(1f, 1f, 1f, 0.5f);
     Color _solid = new Color(1f, 1f, 1f, 1f);
 
-    bool hasReappeared = false	;
+    bool _hasReappeared = false;
 
     protected override void InitStats()
     {
@@ -30,7 +30,7 @@ public class EnemyPhase : Enemy
         // With the collider off it cannot be hit until it reappears.
         gameObject.GetComponent<Collider2D>().enabled = false;
 
-        hasReappeared = false;
+        _hasReappeared = false;
 
         // The target is attackRange past the beast, so it arrives already in range.
         _moveTo = gameObject.GetPointOnOtherSideOfBeast(attackRange, laneOffset);
@@ -44,12 +44,12 @@ public class EnemyPhase : Enemy
         {
             // Reappearing runs once, but waiting to attack is set again on every frame at the
             // target.
-            if (!hasReappeared)
+            if (!_hasReappeared)
             {
                 gameObject.GetComponent<Collider2D>().enabled = true;
                 gameObject.GetComponentInChildren<Renderer>().material.color = _solid;
                 gameObject.FaceBeast(laneOffset);
-				hasReappeared = true; 
+				_hasReappeared = true; 
             }
 
             ChangeLogicState(LogicState.WaitingToAttack);

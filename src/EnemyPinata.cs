@@ -72,13 +72,13 @@ public class EnemyPinata : Enemy
         {
             if (!_hasFinishedOrbit)
             {
-                bool passedTop;
+                bool passedLaneMark;
 
-                // Moves to the orbit point first, then counts each pass over the top until it has
-                // gone round 8 times.
-                gameObject.RotateAroundBeast(moveSpeed, _isCounterClockwise, Orbit_Distance, false, false, out passedTop);
+                // Moves to the orbit point first, then counts each pass over the top or the bottom
+                // until it has made 8.
+                gameObject.RotateAroundBeast(moveSpeed, _isCounterClockwise, Orbit_Distance, false, false, out passedLaneMark);
 
-                if (passedTop)
+                if (passedLaneMark)
                 {
                     _lanePasses++;
 

@@ -83,14 +83,14 @@ public class EnemyRobotFist : Enemy
         }
         else if (_isRotating)
         {
-            bool passedTop;
+            bool passedLaneMark;
 
-            gameObject.RotateAroundBeast(Normal_Speed, _isCounterClockwise, Rotate_Distance, true, true, out passedTop);
+            gameObject.RotateAroundBeast(Normal_Speed, _isCounterClockwise, Rotate_Distance, true, true, out passedLaneMark);
 
-            if (passedTop)
+            if (passedLaneMark)
             {
                 _lanePasses--;
-                // Changes direction on each pass over the top.
+                // Changes direction on each lane mark it passes.
                 _isCounterClockwise = !_isCounterClockwise;
 
                 if (_lanePasses <= 0)

@@ -40,7 +40,7 @@ public class EnemySpawnFly : Enemy
 
 		if (!_isCounterClockwise)
 	    {
-		    // Clockwise orbits make one more bottom pass than counter-clockwise ones.
+		    // Clockwise orbits make one more top or bottom pass than counter-clockwise ones.
 		    _laneIntersectCount++;
 	    }
     }
@@ -64,16 +64,16 @@ public class EnemySpawnFly : Enemy
         }
         else if (!_hasFinishedOrbit)
         {
-            bool passedBottom;
+            bool passedLaneMark;
 
             // Orbit speed is 1.5 times the walk speed.
-            gameObject.RotateAroundBeast(moveSpeed * 1.5f, _isCounterClockwise, circleRadius, false, false, out passedBottom);
+            gameObject.RotateAroundBeast(moveSpeed * 1.5f, _isCounterClockwise, circleRadius, false, false, out passedLaneMark);
 
-            if (passedBottom)
+            if (passedLaneMark)
             {
                 _laneIntersectCount--;
 
-                // A count of zero or less ends the orbit at the first bottom pass.
+                // A count of zero or less ends the orbit at the first top or bottom pass.
                 if (_laneIntersectCount <= 0)
                 {
                     knockbackMultiplier = _realKnockbackMultiplier;
