@@ -1108,8 +1108,7 @@ public class EnemyFinalBoss : Enemy
                 if (GameManager.instance.currentDifficulty == Constants.Difficulty.Insane)
                 {
                     moveSpeed = Slow_Speed;
-                    bool unused;
-                    gameObject.RotateAroundBeast(moveSpeed, _isCounterClockwise, Safe_Distance, true, true, out unused);
+                    gameObject.RotateAroundBeast(moveSpeed, _isCounterClockwise, Safe_Distance, true, true, out _);
                 }
 
                 if (CheckStepTime() == true)

@@ -13,9 +13,7 @@ public class GizmoOrbiterBomb : Gizmo
 
     protected override void Update()
     {
-        bool shifting;
-        // shifting is required by the call but not used here.
-        gameObject.RotateAroundBeast(Move_Speed, Counter_Clockwise, Orbit_Distance, false, false, out shifting);
+        gameObject.RotateAroundBeast(Move_Speed, Counter_Clockwise, Orbit_Distance, false, false, out _);
     }
 
     protected override void InteractWithEnemyOnEnter(Enemy enemy)

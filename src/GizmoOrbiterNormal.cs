@@ -21,9 +21,7 @@ public class GizmoOrbiterNormal : Gizmo
 	
     protected override void Update()
     {
-        bool shifting;
-        // shifting is required by the call but not used here.
-        gameObject.RotateAroundBeast(Move_Speed, Counter_Clockwise, Orbit_Distance, false, false, out shifting);
+        gameObject.RotateAroundBeast(Move_Speed, Counter_Clockwise, Orbit_Distance, false, false, out _);
     }
 
     protected override void InteractWithEnemyOnEnter(Enemy enemy)

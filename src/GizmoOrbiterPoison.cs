@@ -22,8 +22,7 @@ public class GizmoOrbiterPoison : Gizmo
 
     protected override void Update()
     {
-        bool shifting;
-        gameObject.RotateAroundBeast(Move_Speed, Counter_Clockwise, Orbit_Distance, false, false, out shifting);
+        gameObject.RotateAroundBeast(Move_Speed, Counter_Clockwise, Orbit_Distance, false, false, out _);
     }
 
     protected override void InteractWithEnemyOnEnter(Enemy enemy)

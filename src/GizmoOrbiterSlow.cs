@@ -22,8 +22,7 @@ public class GizmoOrbiterSlow : Gizmo
 
     protected override void Update()
     {
-        bool shifting;
-        gameObject.RotateAroundBeast(Move_Speed, Counter_Clockwise, Orbit_Distance, false, false, out shifting);
+        gameObject.RotateAroundBeast(Move_Speed, Counter_Clockwise, Orbit_Distance, false, false, out _);
     }
 
     protected override void InteractWithEnemyOnEnter(Enemy enemy)
@@ -55,7 +54,6 @@ public class GizmoOrbiterSlow : Gizmo
     private float GetSlow()
     {
         var activeBeast = GameManager.instance.activeBeastClass;
-        var slowBonus = activeBeast.GetTotalMutationValue(Mutation.BehaviorType.OrbiterSlowPercent);
-        return slowBonus;
+        return activeBeast.GetTotalMutationValue(Mutation.BehaviorType.OrbiterSlowPercent);
     }
 }

@@ -28,8 +28,7 @@ public class GizmoOrbiterSpeed : Gizmo
         var movespeed = Base_Move_Speed + (GameManager.instance.activeBeastClass.comboCount * Move_Speed_Per_Combo);
         // The lower bound keeps the speed at 5 even if comboCount is negative.
         movespeed = Mathf.Clamp(movespeed, Base_Move_Speed, Max_Move_Speed);
-        bool shifting;
-        gameObject.RotateAroundBeast(movespeed, Counter_Clockwise, Orbit_Distance, false, false, out shifting);
+        gameObject.RotateAroundBeast(movespeed, Counter_Clockwise, Orbit_Distance, false, false, out _);
     }
 
     protected override void InteractWithEnemyOnEnter(Enemy enemy)

@@ -24,9 +24,7 @@ public class GizmoYetiIce : Gizmo
 		
         // The angle keeps growing without wrapping, and Quaternion.Euler accepts values past 360.
         _zRotation += Rotation_Degrees_Per_Second * Time.deltaTime;
-        var cachedAngle = new Vector3(0, 0, _zRotation);
-        var desiredRot = Quaternion.Euler(cachedAngle);
-        gameObject.transform.localRotation = desiredRot;
+        gameObject.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, _zRotation));
     }
 
     protected override void InteractWithEnemyOnEnter(Enemy enemy)
