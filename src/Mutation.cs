@@ -312,13 +312,13 @@ public abstract class Mutation
     protected virtual List<bool> GetIsFlooredValues() // a list of booleans for what values should be floored to ints, indexes match behaviors
     {
         // Builds one false per behavior, so by default no value is floored.
-        int num = GetBehaviors().Count;
-        List<bool> list = new List<bool>();
-        for( int i = 0; i < num; i += 1 )
+        int behaviorCount = GetBehaviors().Count;
+        List<bool> isFlooredValues = new List<bool>();
+        for( int i = 0; i < behaviorCount; i += 1 )
         {
-            list.Add( false );
+            isFlooredValues.Add( false );
         }
-        return list;
+        return isFlooredValues;
     }
 
     // these two are used in the mutation description and what the beast would increase to for the NEXT level

@@ -76,18 +76,18 @@ public class WaveManager : MonoBehaviour {
 
     public int enemiesToSpawnThisWave {
         get {
-            int number = _enemiesToSpawnThisWave;
+            int enemyCount = _enemiesToSpawnThisWave;
 
             // Overrides apply only to waves 1 to 8, so the tutorial and the final boss wave always
             // keep their own counts. Every caller that sizes the wave reads through this getter,
             // so the override also changes burst, health bot and progress math.
-            if (EpicDebug.Wave_One_Unit_Count_Override > 0 && currentWave == 1) {
-                number = EpicDebug.Wave_One_Unit_Count_Override;
-            } else if (EpicDebug.All_Waves_Unit_Count_Override > 0 && currentWave >= 1 && currentWave < 9) {
-                number = EpicDebug.All_Waves_Unit_Count_Override;
+            if (EpicDebug.Wave_One_Unit_Count_Override > 0 && currentWave == First_Wave) {
+                enemyCount = EpicDebug.Wave_One_Unit_Count_Override;
+            } else if (EpicDebug.All_Waves_Unit_Count_Override > 0 && currentWave >= First_Wave && currentWave < Final_Boss_Wave) {
+                enemyCount = EpicDebug.All_Waves_Unit_Count_Override;
             }
 
-            return number;
+            return enemyCount;
         }
         set { _enemiesToSpawnThisWave = value; }
     }
@@ -507,7 +507,7 @@ public class WaveManager : MonoBehaviour {
         Enemy enemyClass = newEnemy.GetComponent<Enemy>();
 
         //Auto spawns receive a chance to spawn as an evolved version
-        if(currentWave != 0 && isAutoSpawn) {
+        if(currentWave != Tutorial_Wave && isAutoSpawn) {
             // Upgrades are offered on every non-Easy auto-spawn or when forced by debug; the roll
             // itself happens in AddRandomUpgrade.
             if (GameManager.instance.currentDifficulty != Constants.Difficulty.Normal || EpicDebug.Force_EnemyUpgrade != null) {
@@ -548,7 +548,7 @@ public class WaveManager : MonoBehaviour {
 
         //Spawn health bot every X robots for this wave, plus some random variation
         if(currentWave != Final_Boss_Wave && healthBotsLeftThisWave > 0 && _spawnsTilHealthEnemy <= 0 && EpicDebug.All_Waves_Unit_Count_Override == 0 &&
-            (EpicDebug.Wave_One_Unit_Count_Override == 0 || currentWave > 1)) {
+            (EpicDebug.Wave_One_Unit_Count_Override == 0 || currentWave > First_Wave)) {
 
             healthBotsLeftThisWave--;
             // This resets the countdown as soon as a bot is chosen, so the next gap is measured
@@ -624,7 +624,7 @@ public class WaveManager : MonoBehaviour {
     }
 
     private int GetNumberOfHealthBotsThisWave() {
-        if (currentWave == Final_Boss_Wave || (currentWave == 1 && GameManager.instance.currentDifficulty == Constants.Difficulty.Normal)) {
+        if (currentWave == Final_Boss_Wave || (currentWave == First_Wave && GameManager.instance.currentDifficulty == Constants.Difficulty.Normal)) {
             return 0;
         }
 
@@ -643,22 +643,22 @@ public class WaveManager : MonoBehaviour {
         };
 
         //Get the base health enemy amount for this wave, and the 'random' range
-        int randomHealthEnemiesThisWave = healthRangePerWave[currentWave];
+        int baseHealthBotsThisWave = healthRangePerWave[currentWave];
         // For a table value of 3 this draws around 2 to 4 before the difficulty decrease. Table
         // entries of -1 are only reached on waves that already returned 0 above.
-        var randomValue = EpicRandom.Range(randomHealthEnemiesThisWave - 1, randomHealthEnemiesThisWave + 1);
+        var healthBotCount = EpicRandom.Range(baseHealthBotsThisWave - 1, baseHealthBotsThisWave + 1);
 
         //Apply any adjustments for difficulty and beast mutation
-        randomValue = randomValue - DifficultyHelper.GetHealthSpawnDecrease();
+        healthBotCount = healthBotCount - DifficultyHelper.GetHealthSpawnDecrease();
         // The clamp keeps the count between 0 and 3 before the mutation bonus, so with
         // MoreHealthBots a wave can reach 4.
-        randomValue = Mathf.Clamp(randomValue, 0, 3);
+        healthBotCount = Mathf.Clamp(healthBotCount, 0, 3);
 
         if (GameManager.instance.activeBeastClass.GetTotalMutationValue(Mutation.BehaviorType.MoreHealthBots) != 0) {
-            randomValue = randomValue + 1;
+            healthBotCount = healthBotCount + 1;
         }
 
-        return randomValue;
+        return healthBotCount;
     }
 
     //Returns a value from 0-100

@@ -78,9 +78,9 @@ public class WeaponManager : MonoBehaviour
             // The resource name is built from the enum name, for example
             // "Weapons/Beast/WeaponBeastRedSlash". Renaming an enum member therefore requires
             // renaming the prefab too.
-            GameObject newWeapon = Resources.Load<GameObject>("Weapons/Beast/WeaponBeast" + beastWeaponType);
-            _loadedBeastWeapons[beastWeaponType] = newWeapon;
-            return newWeapon;
+            GameObject weaponPrefab = Resources.Load<GameObject>("Weapons/Beast/WeaponBeast" + beastWeaponType);
+            _loadedBeastWeapons[beastWeaponType] = weaponPrefab;
+            return weaponPrefab;
         }
     }
 
@@ -89,18 +89,18 @@ public class WeaponManager : MonoBehaviour
         // None has no prefab, so no pool is built for it.
         if (weaponType == EnemyWeaponType.None) return;
 
-        GameObject newWeapon = GetEnemyWeaponPrefab(weaponType);
+        GameObject weaponPrefab = GetEnemyWeaponPrefab(weaponType);
 
         // This path has no null check, so the prefab for this type must exist and must carry an
         // EnemyWeapon component.
-        ObjectPool.CreateOrAdjustPool(newWeapon, poolSize);
+        ObjectPool.CreateOrAdjustPool(weaponPrefab, poolSize);
 
-        EnemyWeapon newWeaponClass = newWeapon.GetComponent<EnemyWeapon>();
+        EnemyWeapon enemyWeapon = weaponPrefab.GetComponent<EnemyWeapon>();
         // Each particle pool gets the same size as the weapon pool, so every pooled weapon can
         // show miss, destroy and creation effects at once.
-        ParticleManager.instance.CreateParticlePool(newWeaponClass.missParticleType, poolSize);
-        ParticleManager.instance.CreateParticlePool(newWeaponClass.destroyedParticleType, poolSize);
-        ParticleManager.instance.CreateParticlePool(newWeaponClass.creationParticleType, poolSize);
+        ParticleManager.instance.CreateParticlePool(enemyWeapon.missParticleType, poolSize);
+        ParticleManager.instance.CreateParticlePool(enemyWeapon.destroyedParticleType, poolSize);
+        ParticleManager.instance.CreateParticlePool(enemyWeapon.creationParticleType, poolSize);
     }
 
     public void CleanUpEnemyWeapons(bool isGameOver)
@@ -151,9 +151,9 @@ public class WeaponManager : MonoBehaviour
         {
             // The resource name is built from the enum name, for example
             // "Weapons/Enemy/WeaponEnemyFireball".
-            GameObject newWeapon = Resources.Load<GameObject>("Weapons/Enemy/WeaponEnemy" + enemyWeaponType);
-            _loadedEnemyWeapons[enemyWeaponType] = newWeapon;
-            return newWeapon;
+            GameObject weaponPrefab = Resources.Load<GameObject>("Weapons/Enemy/WeaponEnemy" + enemyWeaponType);
+            _loadedEnemyWeapons[enemyWeaponType] = weaponPrefab;
+            return weaponPrefab;
         }
     }
 
