@@ -77,8 +77,8 @@ public class MutationOrbiter : Mutation
     {
         base.DoCustomPreviewActions();
         _gizmo = GizmoManager.instance.CreateGizmo(GizmoManager.GizmoType.OrbiterNormal);
-        // Starts at the top spawn point, which the variable name marks as offscreen.
-        Vector3 offscreenPos = (Vector3)MapManager.instance.GetSpawnLocalPosition(MapManager.Spawner.Top);
+        // Starts offscreen, at the top spawn point.
+        Vector3 offscreenPos = MapManager.instance.GetSpawnLocalPosition(MapManager.Spawner.Top);
         MapManager.instance.ParentObjectToLoader(_gizmo, MapManager.MapLoader.HighPreview, offscreenPos, Quaternion.identity, true, false);
     }
 

@@ -14,7 +14,7 @@ public class MutationOrbiterMaster : Mutation
     /// <summary>
     /// 20 at the start, plus 8 for each level.
     /// </summary>
-    private const float Level_DamageBonus = 8f;
+    private const float Level_Damage_Bonus = 8f;
 
     /// <summary>
     /// The aura is created in the preview and moved on confirm, so the preview has to run first.
@@ -68,7 +68,7 @@ public class MutationOrbiterMaster : Mutation
     protected override List<float> GetLevelValuesStatic()
     {
         List<float> templist = new List<float>();
-        templist.Add(Level_DamageBonus);
+        templist.Add(Level_Damage_Bonus);
         return templist;
     }
 

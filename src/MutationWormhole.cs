@@ -79,8 +79,8 @@ public class MutationWormhole : Mutation
     for (int i = 0; i < wormCount; i++)
     {
       GameObject wormholeInstance = GizmoManager.instance.CreateGizmo(GizmoManager.GizmoType.Wormhole);
-      Vector2 spawnPoint = MapManager.instance.GetSpawnLocalPosition(currentLaneSpawner);
-      MapManager.instance.ParentObjectToLoader(wormholeInstance, MapManager.MapLoader.LowPreview, (Vector3) spawnPoint, Quaternion.identity, true, false);
+      Vector3 spawnPoint = MapManager.instance.GetSpawnLocalPosition(currentLaneSpawner);
+      MapManager.instance.ParentObjectToLoader(wormholeInstance, MapManager.MapLoader.LowPreview, spawnPoint, Quaternion.identity, true, false);
       // Repositioned relative to the beast after being parented at the lane spawn.
       wormholeInstance.PlaceAtDistanceFromBeast(10f, Vector2.zero);
       _gizmos.Add(wormholeInstance);

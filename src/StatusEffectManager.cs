@@ -78,10 +78,7 @@ public class StatusEffectManager : MonoBehaviour
 			return null;
 		}
 		
-		// The prefab must carry a StatusEffectIcon component. If it does not, icon is null and
-		// this line throws.
-		StatusEffectIcon icon = statusEffectPrefab.GetComponent<StatusEffectIcon> ();
-		
-		return icon.icon;
+		// The prefab must carry a StatusEffectIcon component; without one this throws.
+		return statusEffectPrefab.GetComponent<StatusEffectIcon> ().icon;
 	}
 }
