@@ -132,9 +132,7 @@ public class AreaManager : MonoBehaviour
 
 			} while (area.enemyTypes.Contains(newEnemy));
 
-			// Only the range passed here decides which slots can be swapped. If EpicRandom.Range
-			// excludes its upper bound, the last enemy in the list is never replaced, and an area
-			// with a single enemy type always swaps index 0.
+			// EpicRandom.Range includes its upper bound, so any slot can be swapped.
 			int oldIndex = EpicRandom.Range(0, area.enemyTypes.Count - 1);
 
 			area.enemyTypes[oldIndex] = newEnemy;

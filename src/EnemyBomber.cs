@@ -96,7 +96,7 @@ public class EnemyBomber : Enemy
 			case 4:
 				gameObject.MoveTowardsPosition(MapManager.instance.beastLocalPosition, Vector2.zero, Charge_Speed * 1.5f);
 				if ((Vector2)transform.localPosition == (Vector2)MapManager.instance.beastLocalPosition) {
-					// How many bombs Range(1, 2) can return depends on EpicRandom's bound rules.
+					// One or two bombs: EpicRandom.Range includes its upper bound.
 					_bombsToDrop = EpicRandom.Range(1, 2);
 					MapManager.Spawner nextSpawner = MapManager.instance.GetRandomLaneSpawner();
 					GameObject bomb;

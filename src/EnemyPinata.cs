@@ -42,7 +42,7 @@ public class EnemyPinata : Enemy
         _lanePasses = 0;
         _hasStartedOrbit = false;
         _hasFinishedOrbit = false;
-        // Whether this is ever true depends on the bounds EpicRandom.Range uses for ints.
+        // A coin flip: EpicRandom.Range includes its upper bound.
         _isCounterClockwise = EpicRandom.Range(1, 2) == 1;
         _currentScoreCooldown = 0f;
     }

@@ -38,7 +38,7 @@ public class EnemyRobotFist : Enemy
         _isCharging = false;
         _isRotating = false;
         
-        // Whether this is ever true depends on the bounds EpicRandom.Range uses for ints.
+        // A coin flip: EpicRandom.Range includes its upper bound.
         _isCounterClockwise = EpicRandom.Range(0, 1) == 1;
         _lanePasses = EpicRandom.Range(1, 3);
         _safePosition = gameObject.GetPointAtDistanceFromBeast(Rotate_Distance, Vector2.zero);
