@@ -65,8 +65,7 @@ public class GizmoWormhole : Gizmo
 		base.InteractWithEnemyOnEnter(enemy);
 		
         _animator.SetTrigger("Attack");
-        // Passes 100 as the third argument, where the other gizmos pass 0 or the beast's crit
-        // chance.
+        // A crit chance of 100: outside the tutorial wave, the strike always crits.
         enemy.TakeDamage(Attack_Damage, 0.5f, 100.0f, true, true, true, false, false, AudioManager.instance.GetRandomEnemyHitClip(), AudioManager.instance.genericEnemyCritClip);
         // A cooldown of 0 or less leaves the wormhole ready, so the next enemy is struck at once
         // and "Open" is never triggered.
