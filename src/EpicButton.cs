@@ -71,8 +71,8 @@ public class EpicButton : MonoBehaviour, IPointerClickHandler, IPointerDownHandl
     public EpicToggleEvent onToggleChange;
 
     /// <summary>
-    /// Registry shared by every EpicButton, keyed by group; a button is added by SetGroup and is
-    /// never removed here, so destroyed buttons stay in their group's list.
+    /// Registry shared by every EpicButton, keyed by group; a button is added by SetGroup and
+    /// removed when it is destroyed.
     /// </summary>
     static Dictionary<BtnGroups, List<EpicButton>> _btnGroups = new Dictionary<BtnGroups, List<EpicButton>>();
 

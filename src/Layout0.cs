@@ -15,7 +15,7 @@ public class Layout0 : Layout
     {
         base.SetupLayoutParams(layoutParams);
         // Throws InvalidCastException if a different LayoutParams subclass is passed.
-        Layout0Params layoutParamsRef = (Layout0Params)(object)layoutParams;
+        Layout0Params layoutParamsRef = (Layout0Params)layoutParams;
 
         textTitle.text = layoutParamsRef.title;
         textDetails.text = layoutParamsRef.details;

@@ -39,7 +39,7 @@ public class Layout1 : Layout
     public override void SetupLayoutParams(LayoutParams layoutParams)
     {
         base.SetupLayoutParams(layoutParams);
-        Layout1Params layoutParamsRef = (Layout1Params)(object)layoutParams;
+        Layout1Params layoutParamsRef = (Layout1Params)layoutParams;
 
         textDetails.text = layoutParamsRef.details;
         textContinue.text = layoutParamsRef.continueText;

@@ -13,7 +13,7 @@ public class Layout2 : Layout
     {
         base.SetupLayoutParams(layoutParams);
         // The params must be Layout2Params or the cast throws.
-        Layout2Params layoutParamsRef = (Layout2Params)(object)layoutParams;
+        Layout2Params layoutParamsRef = (Layout2Params)layoutParams;
 
         textDetails.text = layoutParamsRef.details;
     }

@@ -13,7 +13,7 @@ public class Layout3 : Layout
     {
         base.SetupLayoutParams(layoutParams);
         // The params must be Layout3Params or the cast throws.
-        Layout3Params layoutParamsRef = (Layout3Params)(object)layoutParams;
+        Layout3Params layoutParamsRef = (Layout3Params)layoutParams;
 
         textDetails.text = layoutParamsRef.details;
     }

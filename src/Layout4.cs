@@ -14,13 +14,13 @@ public class Layout4 : Layout
     public override void SetupLayoutParams(LayoutParams layoutParams)
     {
         base.SetupLayoutParams(layoutParams);
-        Layout4Params layoutParamsRef = (Layout4Params)(object)layoutParams;
+        Layout4Params layoutParamsRef = (Layout4Params)layoutParams;
 
         textTitle.text = layoutParamsRef.title;
         textDetails.text = layoutParamsRef.details;
 
-        // A null sprite hides the image, and a non-null one shows it again, because pooled or
-        // reused layouts may keep the last state.
+        // A null sprite hides the image, and a non-null one shows it again, because the same
+        // layout object serves every notification of this style and keeps the last state.
         if (layoutParamsRef.sprite == null)
         {
             image.gameObject.SetActive(false);

@@ -15,7 +15,7 @@ public class Layout5 : Layout
     {
         base.SetupLayoutParams(layoutParams);
         // Unlike Layout4, a null icon is still assigned and the image is never hidden.
-        Layout5Params layoutParamsRef = (Layout5Params)(object)layoutParams;
+        Layout5Params layoutParamsRef = (Layout5Params)layoutParams;
 
         textTitle.text = layoutParamsRef.title;
         textDetails.text = layoutParamsRef.details;

@@ -26,7 +26,7 @@ public class Layout6 : Layout
     public override void SetupLayoutParams(LayoutParams layoutParams)
     {
         base.SetupLayoutParams(layoutParams);
-        Layout6Params layoutParamsRef = (Layout6Params)(object)layoutParams;
+        Layout6Params layoutParamsRef = (Layout6Params)layoutParams;
 
         textTitle.text = layoutParamsRef.title;
         textDetails.text = layoutParamsRef.details;

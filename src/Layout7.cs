@@ -13,7 +13,7 @@ public class Layout7 : Layout
     public override void SetupLayoutParams(LayoutParams layoutParams)
     {
         base.SetupLayoutParams(layoutParams);
-        Layout7Params layoutParamsRef = (Layout7Params)(object)layoutParams;
+        Layout7Params layoutParamsRef = (Layout7Params)layoutParams;
 
         textTitle.text = layoutParamsRef.title;
 
