@@ -171,13 +171,13 @@ public class BeastSelectUIManager : MonoBehaviour {
         // percent.
         float factor = _panelContentPixelWidth / targetHeight;
 
-        float testScale = ourScale * image_target_screen_percent * factor;
+        float scale = ourScale * image_target_screen_percent * factor;
 
-        backgroundPlatform.transform.localScale = new Vector3(testScale, testScale, 1);
+        backgroundPlatform.transform.localScale = new Vector3(scale, scale, 1);
         // The preview and lock effects use 2.85 times the platform scale.
-        testScale *= 2.85f;
+        scale *= 2.85f;
 
-        Vector3 previewScale = new Vector3(testScale, testScale, 1);
+        Vector3 previewScale = new Vector3(scale, scale, 1);
         
         loaderBeastPreview.transform.localScale = previewScale;
         loaderLockEffects.transform.localScale = previewScale;
@@ -205,7 +205,7 @@ public class BeastSelectUIManager : MonoBehaviour {
         // again below.
         ResetDetails(true);
 
-        _selectedAvatar = btn as EpicButtonAvatar;
+        _selectedAvatar = beastBtn;
 
         BeastData data = _selectedAvatar.beastData;
 
@@ -392,13 +392,13 @@ public class BeastSelectUIManager : MonoBehaviour {
         foreach (GameObject avatarPrefab in BeastDataManager.instance.avatarPrefabList) {
             GameObject avatarInstance = Instantiate(avatarPrefab);
             // Prefabs without an EpicButtonAvatar are still laid out, but cannot be clicked.
-            EpicButtonAvatar eb = avatarInstance.GetComponent<EpicButton>() as EpicButtonAvatar;
-            if (eb != null) {
-                eb.SetGroup(EpicButton.BtnGroups.BeastAvatars);
-                eb.onClick += ClickAvatar;
+            EpicButtonAvatar avatarButton = avatarInstance.GetComponent<EpicButton>() as EpicButtonAvatar;
+            if (avatarButton != null) {
+                avatarButton.SetGroup(EpicButton.BtnGroups.BeastAvatars);
+                avatarButton.onClick += ClickAvatar;
 
-                if (eb.tempLock) {
-                    eb.interactable = false;
+                if (avatarButton.tempLock) {
+                    avatarButton.interactable = false;
                 }
             }
 

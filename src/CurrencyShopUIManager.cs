@@ -195,9 +195,9 @@ public class CurrencyShopUIManager : MonoBehaviour
   {
     // Compares calendar days from DateTime.Today, so the window resets at local midnight, not 24
     // hours after the last ad.
-    Boolean tomorrow = (DateTime.Today - PlayerManager.instance.adWatchResetTime) >= TimeSpan.FromDays(1);
+    Boolean isNewDay = (DateTime.Today - PlayerManager.instance.adWatchResetTime) >= TimeSpan.FromDays(1);
 
-    if (tomorrow == true)
+    if (isNewDay == true)
     {
       // The counter resets only when the ad button is pressed; the stored count stays stale until
       // then.
@@ -205,8 +205,8 @@ public class CurrencyShopUIManager : MonoBehaviour
       PlayerManager.instance.adWatchResetTime = DateTime.Today;
     }
 
-    // The "|| tomorrow" term is redundant after the reset above, since the count is then 0.
-    Boolean canWatch = PlayerManager.instance.dailyAdCount < Max_Daily_Ads || tomorrow;
+    // The "|| isNewDay" term is redundant after the reset above, since the count is then 0.
+    Boolean canWatch = PlayerManager.instance.dailyAdCount < Max_Daily_Ads || isNewDay;
 
     if (canWatch == false)
     {

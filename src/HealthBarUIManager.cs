@@ -123,14 +123,14 @@ public class HealthBarUIManager : MonoBehaviour {
 		_heartWidth = whRatio * _heartHeight;
 
 		for(int i = 0; i < Max_Potential_Health; i++) {
-			GameObject newHeart = Object.Instantiate(healthHeartPrefab) as GameObject;
+			GameObject newHeart = Object.Instantiate(healthHeartPrefab);
 			newHeart.transform.SetParent(heartLoader.transform, false);
 			// Offset each heart along the x axis.
 			Vector2 originalPosition = newHeart.GetComponent<RectTransform>().anchoredPosition;
 			// Hearts sit side by side with no gap; heart i starts at i heart widths from the
 			// prefab's own position.
-			float paddingDistance = _heartWidth * i;
-			newHeart.GetComponent<RectTransform>().anchoredPosition = new Vector2(originalPosition.x + paddingDistance, originalPosition.y);
+			float offsetX = _heartWidth * i;
+			newHeart.GetComponent<RectTransform>().anchoredPosition = new Vector2(originalPosition.x + offsetX, originalPosition.y);
 			_healthHearts.Add(newHeart);
 		}
 	}

@@ -284,7 +284,7 @@ public class MainShopUIManager : MonoBehaviour {
 		int index = 0;
 		foreach(KeyValuePair<int, Mutation> kvp in allMutations) {
 			Mutation masterMutation = kvp.Value;
-			GameObject newOption = Instantiate(listItemMutationPrefab) as GameObject;
+			GameObject newOption = Instantiate(listItemMutationPrefab);
 			newOption.transform.SetParent(panelListItemMutations.transform);
 			newOption.transform.localScale = Vector3.one;
 			ListItemMutation itemMutation = newOption.GetComponent<ListItemMutation>();
@@ -422,21 +422,20 @@ public class MainShopUIManager : MonoBehaviour {
 
 			// move if needed
 			listItem.rectTransform.GetWorldCorners(worldCorners);
-			Vector3 topCorner = worldCorners[0];
-			Vector3 topCornerScreen = Camera.main.WorldToScreenPoint(topCorner);
-			Vector3 bottomCorner = worldCorners[1];
+			Vector3 bottomCorner = worldCorners[0];
 			Vector3 bottomCornerScreen = Camera.main.WorldToScreenPoint(bottomCorner);
+			Vector3 topCorner = worldCorners[1];
+			Vector3 topCornerScreen = Camera.main.WorldToScreenPoint(topCorner);
 
-			// check open with bottom corner because we want to verify the bottom stats area is fully visible
 			if(listItem.open && snapOpenListItems) {
 				// Shifts an open item back into the scroll area when it sits above the area's top
 				// or below the screen's bottom.
-				if(bottomCornerScreen.y > _scrollAreaPixelHeight) {
-					float difference = bottomCornerScreen.y - _scrollAreaPixelHeight;
+				if(topCornerScreen.y > _scrollAreaPixelHeight) {
+					float difference = topCornerScreen.y - _scrollAreaPixelHeight;
 					panelListItemMutations.Shift(0, -difference);
 				}
-				if(topCornerScreen.y < 0) {
-					panelListItemMutations.Shift(0, -topCornerScreen.y);
+				if(bottomCornerScreen.y < 0) {
+					panelListItemMutations.Shift(0, -bottomCornerScreen.y);
 				}
 			}
 		}

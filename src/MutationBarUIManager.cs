@@ -57,7 +57,7 @@ public class MutationBarUIManager : MonoBehaviour
     /// </summary>
     public void AddMutationToBar(Mutation mutation)
     {
-        GameObject newIconObj = (GameObject)Instantiate(mutationBarIcon_Battle);
+        GameObject newIconObj = Instantiate(mutationBarIcon_Battle);
         newIconObj.transform.SetParent(rectTransformActiveMutations.transform, false);
 
         Sprite spriteStyleMax = MutationManager.instance.GetIconById(mutation.mutId, MutationManager.IconStyle.Max);
@@ -74,10 +74,10 @@ public class MutationBarUIManager : MonoBehaviour
         Vector2 iconAnchor = newIconObj.GetComponent<RectTransform>().anchoredPosition;
 
         // get the bar width
-        float canvasRectTransformWidthPx = UITools.GetRectTransformPixelSize(rectTransformActiveMutations).width;
+        float barWidthPx = UITools.GetRectTransformPixelSize(rectTransformActiveMutations).width;
 
         // scale icon to fit width
-        float scaleStyleMax = canvasRectTransformWidthPx / spriteWidthPx;
+        float scaleStyleMax = barWidthPx / spriteWidthPx;
 
         // use the proportion to find what the icon height needs to be for no distortion
         float iconHeightPx = spriteHeightPx * scaleStyleMax;

@@ -206,29 +206,29 @@ public class PopupUIManager : MonoBehaviour
 
     public void CreateMultikillPopup(int killCount, int scoreBonus)
     {
-        PopupParams popupParams = new PopupParams();
-        popupParams.msg = killCount + " Bot Rampage!";
-        popupParams.popupType = PopupParams.PopupType.Rampage;
+        PopupParams rampagePopupParams = new PopupParams();
+        rampagePopupParams.msg = killCount + " Bot Rampage!";
+        rampagePopupParams.popupType = PopupParams.PopupType.Rampage;
         // Both multikill popups need an active beast object; without one the position lookup
         // fails.
-        popupParams.worldPosition = GameManager.instance.activeBeastObject.transform.position + this.Multikill_Offset;
-        popupParams.percentOfScreenWidth = 0.85f;
-        popupParams.percentOfScreenHeight = 0.035f;
-        popupParams.durationSeconds = 1.5f;
-        popupParams.fadeOut = true;
-        popupParams.fadeOutDuration = 0.3f;
-        CreatePopup(popupParams);
+        rampagePopupParams.worldPosition = GameManager.instance.activeBeastObject.transform.position + this.Multikill_Offset;
+        rampagePopupParams.percentOfScreenWidth = 0.85f;
+        rampagePopupParams.percentOfScreenHeight = 0.035f;
+        rampagePopupParams.durationSeconds = 1.5f;
+        rampagePopupParams.fadeOut = true;
+        rampagePopupParams.fadeOutDuration = 0.3f;
+        CreatePopup(rampagePopupParams);
 
-        PopupParams popupParams2 = new PopupParams();
-        popupParams2.msg = EpicUtils.formatNumberWithCommas(scoreBonus) + " Scrap";
-        popupParams2.popupType = PopupParams.PopupType.ScrapBonus;
-        popupParams2.worldPosition = GameManager.instance.activeBeastObject.transform.position + this.Multikill_Score_Offset;
-        popupParams2.percentOfScreenWidth = 0.85f;
-        popupParams2.percentOfScreenHeight = 0.035f;
-        popupParams2.durationSeconds = 1.5f;
-        popupParams2.fadeOut = true;
-        popupParams2.fadeOutDuration = 0.3f;
-        CreatePopup(popupParams2);
+        PopupParams scrapPopupParams = new PopupParams();
+        scrapPopupParams.msg = EpicUtils.formatNumberWithCommas(scoreBonus) + " Scrap";
+        scrapPopupParams.popupType = PopupParams.PopupType.ScrapBonus;
+        scrapPopupParams.worldPosition = GameManager.instance.activeBeastObject.transform.position + this.Multikill_Score_Offset;
+        scrapPopupParams.percentOfScreenWidth = 0.85f;
+        scrapPopupParams.percentOfScreenHeight = 0.035f;
+        scrapPopupParams.durationSeconds = 1.5f;
+        scrapPopupParams.fadeOut = true;
+        scrapPopupParams.fadeOutDuration = 0.3f;
+        CreatePopup(scrapPopupParams);
     }
 
     /// <summary>
