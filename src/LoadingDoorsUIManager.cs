@@ -127,7 +127,7 @@ public class LoadingDoorsUIManager : MonoBehaviour {
 		yield return StartCoroutine(CloseDoorsRoutine(true));
 
 		// slide in load panel
-		yield return StartCoroutine(LoadingOverlayUIManager.instance.SlideInRoutine(1));
+		yield return StartCoroutine(LoadingOverlayUIManager.instance.SlideInRoutine(WaveManager.First_Wave));
 
 		// Remove Beast Select Preview if there is one displayed.
 		BeastSelectUIManager.instance.DestroyBeastPreview();

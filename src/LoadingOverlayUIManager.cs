@@ -125,7 +125,7 @@ public class LoadingOverlayUIManager : MonoBehaviour {
 		panelTop.gameObject.SetActive(true);
 
 		// update wave name
-		textWaveName.text = (wave == 1) ? "Containment" : (WaveManager.instance.currentArea.name);
+		textWaveName.text = (wave == WaveManager.First_Wave) ? "Containment" : (WaveManager.instance.currentArea.name);
 
 		// start the top panel off screen
 		MoveTopPanelOffScreen();
@@ -209,7 +209,7 @@ public class LoadingOverlayUIManager : MonoBehaviour {
 	/// Moves the top panel off screen.
 	/// </summary>
 	private void MoveTopPanelOffScreen() {
-		panelTop.GetComponent<RectTransform>().anchoredPosition = new UnityEngine.Vector2(0, Screen.height);
+		panelTop.anchoredPosition = new Vector2(0, Screen.height);
 	}
 
 
@@ -251,15 +251,14 @@ public class LoadingOverlayUIManager : MonoBehaviour {
 	public void UpdateWaveLights(int wave) {
 		// Lights are numbered 1 to 9. For wave 5: lights 1 to 3 complete, 4 explodes, 5 activates,
 		// 6 to 9 incomplete.
-		for(int i = 1; i <= 9; i++) {
+		for(int i = 1; i <= WaveManager.Max_Waves_Per_Run; i++) {
 			Animator anim = GetLightAnimatorByWave(i);
-			int waveIndex = wave - 1;
+			int previousWave = wave - 1;
 
-			// more efficient with less checks
-			if(i < waveIndex) {
+			if(i < previousWave) {
 				anim.SetTrigger("Complete");
 			}
-			else if(i == waveIndex) {
+			else if(i == previousWave) {
 				anim.SetTrigger("Explode");
 			}
 			else if(i == wave) {

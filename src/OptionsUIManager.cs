@@ -77,8 +77,8 @@ public class OptionsUIManager : MonoBehaviour
 
 	void HandleEvent_WaveStart(int currentWave)
 	{
-		// Wave numbers of zero or below never show the button.
-		if (currentWave > 0)
+		// The tutorial wave never shows the button.
+		if (currentWave > WaveManager.Tutorial_Wave)
 			Open ();
 	}
 

@@ -195,7 +195,7 @@ public class TutorialUIManager : MonoBehaviour
 
             // Arrow placement reads the focus element, so any ArrowStyle other than None needs a
             // non-null focusObject.
-            _rectTransformPanelArrow.anchoredPosition = (Vector2)EpicUtils.ConvertWorldPositionToLocal_Rect(_rectTransformFocusObject.position, _rectTransformPanelArrow);
+            _rectTransformPanelArrow.anchoredPosition = EpicUtils.ConvertWorldPositionToLocal_Rect(_rectTransformFocusObject.position, _rectTransformPanelArrow);
 
             if (arrowOrientation == ArrowStyle.Above)
             {

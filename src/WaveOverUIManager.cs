@@ -273,8 +273,7 @@ public class WaveOverUIManager : MonoBehaviour
                 continue;
             }
 
-            GameObject mutationBtnGameObject = mutationBtn.gameObject;
-            mutationBtnGameObject.GetComponent<Image>().sprite = MutationManager.instance.GetIconById(mutation.mutId, MutationManager.IconStyle.Max);
+            mutationBtn.GetComponent<Image>().sprite = MutationManager.instance.GetIconById(mutation.mutId, MutationManager.IconStyle.Max);
             mutationBtn.SetMutationParam(mutation);
         }
 
@@ -292,9 +291,8 @@ public class WaveOverUIManager : MonoBehaviour
 
     private IEnumerator RerollMutationsRoutine()
     {
-        List <Mutation> newMutations = MutationManager.instance.GetMutationChoices(_currentMutationOptions);
         // Swapped before rebuilding so the buttons show the new choices.
-        _currentMutationOptions = newMutations;
+        _currentMutationOptions = MutationManager.instance.GetMutationChoices(_currentMutationOptions);
         MapManager.instance.RecyclePreviewLoaders();
         BuildMutationButtons();
         // One frame delay so the particle effect spawns after the rebuilt buttons have updated.

@@ -36,7 +36,7 @@ public class WaveProgressUIManager : MonoBehaviour
         gameObject.SetActive(true);
     }
 
-    // ---- EpicHUD handlers
+    // ---- Event handlers
 
     void HandleLoad_NewGame()
     {
@@ -51,8 +51,8 @@ public class WaveProgressUIManager : MonoBehaviour
 
     void HandleEvent_WaveManager_WaveStart(int wave)
     {
-        // Waves 0 and 9 show no progress bar.
-        if (wave == 9 || wave == 0)
+        // The tutorial and the final boss wave show no progress bar.
+        if (wave == WaveManager.Final_Boss_Wave || wave == WaveManager.Tutorial_Wave)
         {
             HideProgressBar();
             return;
@@ -65,7 +65,7 @@ public class WaveProgressUIManager : MonoBehaviour
     private void HandleEvent_WaveManager_WaveProgressChange(int deadEnemies, int totalEnemies)
     {
         // Update wave progress bar
-        float progress = ((float)deadEnemies / (float)totalEnemies);
+        float progress = (float)deadEnemies / totalEnemies;
         // Bar width lags by 2%, e.g. 5 of 10 dead gives anchorMax.x 0.48, clamped into 0 to 1.
         Vector2 newAnchorMax = new Vector2(EpicUtils.Clamp(progress - 0.02f, 0, 1), imageProgressBar.GetComponent<RectTransform>().anchorMax.y);
         imageProgressBar.GetComponent<RectTransform>().anchorMax = newAnchorMax;
