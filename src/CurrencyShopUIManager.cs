@@ -258,10 +258,10 @@ public class CurrencyShopUIManager : MonoBehaviour
       case ShowResult.Finished:
 
         // Fixed reward of 50 per finished ad; it does not use the 2x multiplier.
-        PlayerManager.instance.totalBioBits += 50;
+        PlayerManager.instance.totalBioBits += PurchaseManager.Ad_Watch_BioBits_Value;
 
         AudioManager.instance.PlayUISound(AudioManager.UISoundTypes.Upgrade);
-        TutorialUIManager.instance.ShowSimpleNotification(TutorialUIManager.LayoutStyle.Style7, new Layout7Params(EpicUtils.formatNumberWithCommas(50) + " BioBits Added!", GlobalSpriteManager.instance.spriteBioBits), null);
+        TutorialUIManager.instance.ShowSimpleNotification(TutorialUIManager.LayoutStyle.Style7, new Layout7Params(EpicUtils.formatNumberWithCommas(PurchaseManager.Ad_Watch_BioBits_Value) + " BioBits Added!", GlobalSpriteManager.instance.spriteBioBits), null);
 
         break;
 
