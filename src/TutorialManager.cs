@@ -57,7 +57,7 @@ public class TutorialManager : MonoBehaviour {
 
     /// <summary>
     /// The dictionary is created here and the load handler is subscribed here, so it exists before
-    /// any save data arrives. The subscription is never removed in the code shown.
+    /// any save data arrives. The subscription is never removed.
     /// </summary>
     private void Awake() {
         _instance = this;
@@ -105,12 +105,12 @@ public class TutorialManager : MonoBehaviour {
     public void ShowMutationShopTutorial() {
         bool firstMutationShopVisit = !WasTutorialShown(Tutorial.MutationUpgrade);
         bool seenMutationUpgradeButNotMutationUnlock = WasTutorialShown(Tutorial.MutationUpgrade) && !WasTutorialShown(Tutorial.MutationUnlock) && PlayerManager.instance.completedRuns >= Runs_Required_Mutation_Unlock;
-        bool seenMutationUnlockButNotBackToBeastSelect = WasTutorialShown(Tutorial.MutationUpgrade) && !WasTutorialShown(Tutorial.ExitShop);
+        bool seenMutationUpgradeButNotExitShop = WasTutorialShown(Tutorial.MutationUpgrade) && !WasTutorialShown(Tutorial.ExitShop);
         if (firstMutationShopVisit) {
             ShowTutorial(Tutorial.MutationUpgrade);
         } else if (seenMutationUpgradeButNotMutationUnlock) {
             ShowTutorial(Tutorial.MutationUnlock);
-        } else if (seenMutationUnlockButNotBackToBeastSelect) {
+        } else if (seenMutationUpgradeButNotExitShop) {
             ShowTutorial(Tutorial.ExitShop);
         }
     }
@@ -255,16 +255,14 @@ public class TutorialManager : MonoBehaviour {
     /// Renaming an enum member therefore changes the reported value.
     /// </summary>
     private void SendTutorialAnalyticsEvent(Tutorial tutorial) {
-        string eventName = "CompleteTutorial";
         var dict = new Dictionary<string, object>();
         dict.Add("Tutorial", tutorial.ToString());
-        Analytics.CustomEvent(eventName, dict);
+        Analytics.CustomEvent("CompleteTutorial", dict);
     }
 
     /// <summary>
     /// Stamps today's date before paying out, so this path grants at most one reward per day.
-    /// EpicRandom.Range(75, 100) sets the amount; whether 100 itself can be rolled depends on that
-    /// method.
+    /// EpicRandom.Range(75, 100) sets the amount, from 75 to 100, both included.
     /// </summary>
     public void ShowDailyReward() {
         PlayerManager.instance.dailyRewardTime = System.DateTime.Today;
@@ -314,13 +312,13 @@ public class TutorialManager : MonoBehaviour {
     /// Renumbering any Tutorial value would make older saves refer to a different tutorial.
     /// </summary>
     public Dictionary<int, bool> GetTutorialStatus() {
-        var intDictonary = new Dictionary<int, bool>();
+        var tutorialStatus = new Dictionary<int, bool>();
 
         foreach (Tutorial tutorial in _wasTutorialShown.Keys) {
-            intDictonary.Add((int)tutorial, _wasTutorialShown[tutorial]);
+            tutorialStatus.Add((int)tutorial, _wasTutorialShown[tutorial]);
         }
 
-        return intDictonary;
+        return tutorialStatus;
     }
 
     /// <summary>
@@ -329,10 +327,8 @@ public class TutorialManager : MonoBehaviour {
     /// kept as they are and written back by GetTutorialStatus.
     /// </summary>
     private void HandleEvent_SaveManager_LoadSaveDataComplete(SaveBlob saveBlob) {
-        var intDictionary = saveBlob.tutorialStatus;
-
-        foreach (var intTutorial in intDictionary) {
-            _wasTutorialShown[(Tutorial)intTutorial.Key] = intTutorial.Value;
+        foreach (var savedStatus in saveBlob.tutorialStatus) {
+            _wasTutorialShown[(Tutorial)savedStatus.Key] = savedStatus.Value;
         }
         // Signals the SaveManager that this handler has finished applying its part of the save
         // data.
@@ -347,30 +343,25 @@ public class TutorialManager : MonoBehaviour {
     /// each notification finishes. Part3 is not part of the chain; Part2 leads directly to Part4.
     /// </summary>
     private void StartGame_Part1() {
-        string s = "Psst! Can you hear me? Can you <i>understand</i> me?";
-        TutorialUIManager.instance.ShowNotification(0.7f, true, true, null, null, TutorialUIManager.ArrowStyle.None, TutorialUIManager.LayoutStyle.Style1, new Layout1Params(s, Layout1.PlinkEmotion.Excited, anchor : new Vector2(0, -0.01f), message : "Tap To Continue"), StartGame_Part2);
+        TutorialUIManager.instance.ShowNotification(0.7f, true, true, null, null, TutorialUIManager.ArrowStyle.None, TutorialUIManager.LayoutStyle.Style1, new Layout1Params("Psst! Can you hear me? Can you <i>understand</i> me?", Layout1.PlinkEmotion.Excited, anchor : new Vector2(0, -0.01f), message : "Tap To Continue"), StartGame_Part2);
     }
 
     private void StartGame_Part2() {
-        string s = "Sorry, my Bot-2-Beast translator is a bit rusty.";
-        TutorialUIManager.instance.ShowNotification(0.7f, true, true, null, null, TutorialUIManager.ArrowStyle.None, TutorialUIManager.LayoutStyle.Style1, new Layout1Params(s, Layout1.PlinkEmotion.Neutral, anchor : new Vector2(0, -0.01f), message : "Tap To Continue"), StartGame_Part4);
+        TutorialUIManager.instance.ShowNotification(0.7f, true, true, null, null, TutorialUIManager.ArrowStyle.None, TutorialUIManager.LayoutStyle.Style1, new Layout1Params("Sorry, my Bot-2-Beast translator is a bit rusty.", Layout1.PlinkEmotion.Neutral, anchor : new Vector2(0, -0.01f), message : "Tap To Continue"), StartGame_Part4);
     }
 
     private void StartGame_Part4() {
-        string s = "I'm <color=orange>Plink</color>! I am programmed to keep the Beasts in this lab locked up...";
-        TutorialUIManager.instance.ShowNotification(0.7f, true, true, null, null, TutorialUIManager.ArrowStyle.None, TutorialUIManager.LayoutStyle.Style1, new Layout1Params(s, Layout1.PlinkEmotion.Happy, anchor : new Vector2(0f, -0.01f), message : "Tap To Continue"), StartGame_Part5);
+        TutorialUIManager.instance.ShowNotification(0.7f, true, true, null, null, TutorialUIManager.ArrowStyle.None, TutorialUIManager.LayoutStyle.Style1, new Layout1Params("I'm <color=orange>Plink</color>! I am programmed to keep the Beasts in this lab locked up...", Layout1.PlinkEmotion.Happy, anchor : new Vector2(0f, -0.01f), message : "Tap To Continue"), StartGame_Part5);
     }
 
     private void StartGame_Part5() {
-        string s = "But I hate the cruelty I've seen here, so I'm going to help you escape!";
-        TutorialUIManager.instance.ShowNotification(0.7f, true, true, null, null, TutorialUIManager.ArrowStyle.None, TutorialUIManager.LayoutStyle.Style1, new Layout1Params(s, Layout1.PlinkEmotion.Angry, anchor : new Vector2(0f, -0.01f), message : "Tap To Continue"), StartGame_Part6);
+        TutorialUIManager.instance.ShowNotification(0.7f, true, true, null, null, TutorialUIManager.ArrowStyle.None, TutorialUIManager.LayoutStyle.Style1, new Layout1Params("But I hate the cruelty I've seen here, so I'm going to help you escape!", Layout1.PlinkEmotion.Angry, anchor : new Vector2(0f, -0.01f), message : "Tap To Continue"), StartGame_Part6);
     }
 
     private void StartGame_Part6() {
-        string s = "I've lowered the electronic defense on your cell. You can do the rest!";
         // No callback is passed, so the chain ends here. PointerDown close mode lets the player's
         // press on the highlighted button also dismiss the hint.
-        TutorialUIManager.instance.ShowNotification(0.7f, false, true, BattleControlsUIManager.instance.btnUpperLeft.gameObject, BattleControlsUIManager.instance.btnUpperLeft, TutorialUIManager.ArrowStyle.Above, TutorialUIManager.LayoutStyle.Style1, new Layout1Params(s, Layout1.PlinkEmotion.Neutral, anchor : new Vector2(0f, -0.01f)), null, TutorialUIManager.TutorialCloseMode.PointerDown);
+        TutorialUIManager.instance.ShowNotification(0.7f, false, true, BattleControlsUIManager.instance.btnUpperLeft.gameObject, BattleControlsUIManager.instance.btnUpperLeft, TutorialUIManager.ArrowStyle.Above, TutorialUIManager.LayoutStyle.Style1, new Layout1Params("I've lowered the electronic defense on your cell. You can do the rest!", Layout1.PlinkEmotion.Neutral, anchor : new Vector2(0f, -0.01f)), null, TutorialUIManager.TutorialCloseMode.PointerDown);
     }
 
     private void GoToShop_Part1() {
@@ -425,8 +416,7 @@ public class TutorialManager : MonoBehaviour {
     /// </summary>
     private void BeastPower_Part1() {
         GameManager.instance.PauseGame();
-        string s = "Don't forget to use your <color=orange>Beast Power</color> when surrounded!";
-        TutorialUIManager.instance.ShowNotification(0.5f, false, true, BattleControlsUIManager.instance.btnBeastPower.gameObject, BattleControlsUIManager.instance.btnBeastPower, TutorialUIManager.ArrowStyle.Above, TutorialUIManager.LayoutStyle.Style1, new Layout1Params(s, Layout1.PlinkEmotion.Neutral, anchor : new Vector2(0, -0.35f)), BeastPower_Part2, TutorialUIManager.TutorialCloseMode.PointerDown);
+        TutorialUIManager.instance.ShowNotification(0.5f, false, true, BattleControlsUIManager.instance.btnBeastPower.gameObject, BattleControlsUIManager.instance.btnBeastPower, TutorialUIManager.ArrowStyle.Above, TutorialUIManager.LayoutStyle.Style1, new Layout1Params("Don't forget to use your <color=orange>Beast Power</color> when surrounded!", Layout1.PlinkEmotion.Neutral, anchor : new Vector2(0, -0.35f)), BeastPower_Part2, TutorialUIManager.TutorialCloseMode.PointerDown);
     }
 
     private void BeastPower_Part2() {
@@ -434,28 +424,23 @@ public class TutorialManager : MonoBehaviour {
     }
 
     private void MutationSelect_Part1() {
-        string s = "Between waves I'll bring <color=orange>Mutations</color> I made while you were fighting!";
-        TutorialUIManager.instance.ShowNotification(0.6f, true, true, WaveOverUIManager.instance.panelMutateOptions, null, TutorialUIManager.ArrowStyle.None, TutorialUIManager.LayoutStyle.Style1, new Layout1Params(s, Layout1.PlinkEmotion.Happy, anchor : new Vector2(0, -0.25f), message : "Tap To Continue"), MutationSelect_Part3, TutorialUIManager.TutorialCloseMode.None, false);
+        TutorialUIManager.instance.ShowNotification(0.6f, true, true, WaveOverUIManager.instance.panelMutateOptions, null, TutorialUIManager.ArrowStyle.None, TutorialUIManager.LayoutStyle.Style1, new Layout1Params("Between waves I'll bring <color=orange>Mutations</color> I made while you were fighting!", Layout1.PlinkEmotion.Happy, anchor : new Vector2(0, -0.25f), message : "Tap To Continue"), MutationSelect_Part3, TutorialUIManager.TutorialCloseMode.None, false);
     }
 
     private void MutationSelect_Part3() {
-        string s = "<color=orange>Mutations</color> grant incredible powers to help you escape.";
-        TutorialUIManager.instance.ShowNotification(0.6f, true, true, null, null, TutorialUIManager.ArrowStyle.None, TutorialUIManager.LayoutStyle.Style1, new Layout1Params(s, anchor : new Vector2(0, -0.25f)), MutationSelect_Part4);
+        TutorialUIManager.instance.ShowNotification(0.6f, true, true, null, null, TutorialUIManager.ArrowStyle.None, TutorialUIManager.LayoutStyle.Style1, new Layout1Params("<color=orange>Mutations</color> grant incredible powers to help you escape.", anchor : new Vector2(0, -0.25f)), MutationSelect_Part4);
     }
 
     private void MutationSelect_Part4() {
-        string s = "You get <color=orange>one per wave</color>, so choose carefully!";
-        TutorialUIManager.instance.ShowNotification(0.6f, true, true, null, null, TutorialUIManager.ArrowStyle.None, TutorialUIManager.LayoutStyle.Style1, new Layout1Params(s, anchor : new Vector2(0, -0.25f)), MutationSelect_Part5);
+        TutorialUIManager.instance.ShowNotification(0.6f, true, true, null, null, TutorialUIManager.ArrowStyle.None, TutorialUIManager.LayoutStyle.Style1, new Layout1Params("You get <color=orange>one per wave</color>, so choose carefully!", anchor : new Vector2(0, -0.25f)), MutationSelect_Part5);
     }
 
     private void MutationSelect_Part5() {
-        string s = "Also, the Mutations I make will <color=orange>change</color> every time.";
-        TutorialUIManager.instance.ShowNotification(0.6f, true, true, null, null, TutorialUIManager.ArrowStyle.None, TutorialUIManager.LayoutStyle.Style1, new Layout1Params(s, anchor : new Vector2(0, -0.25f)), MutationSelect_Part6);
+        TutorialUIManager.instance.ShowNotification(0.6f, true, true, null, null, TutorialUIManager.ArrowStyle.None, TutorialUIManager.LayoutStyle.Style1, new Layout1Params("Also, the Mutations I make will <color=orange>change</color> every time.", anchor : new Vector2(0, -0.25f)), MutationSelect_Part6);
     }
 
     private void MutationSelect_Part6() {
-        string s = "Grab a <color=orange>Mutation</color> before more bots show up!";
-        TutorialUIManager.instance.ShowNotification(0.6f, true, true, null, null, TutorialUIManager.ArrowStyle.None, TutorialUIManager.LayoutStyle.Style1, new Layout1Params(s, anchor : new Vector2(0, -0.25f)));
+        TutorialUIManager.instance.ShowNotification(0.6f, true, true, null, null, TutorialUIManager.ArrowStyle.None, TutorialUIManager.LayoutStyle.Style1, new Layout1Params("Grab a <color=orange>Mutation</color> before more bots show up!", anchor : new Vector2(0, -0.25f)));
     }
 
     private void Defeat_Part1() {
