@@ -225,7 +225,7 @@ public class SaveManager : MonoBehaviour
 		{
 			// The save file is created on a first run by writing only the version tag. The file
 			// then exists, and the next launch takes the load branch.
-			ES2.Save (22, GetTagPath(Constants.SaveFileTag.GameVersion));			
+			ES2.Save (GameManager.Build_Version, GetTagPath(Constants.SaveFileTag.GameVersion));			
 		}
 		else
 		{
@@ -235,14 +235,14 @@ public class SaveManager : MonoBehaviour
 				int version = ES2.Load<int>(GetTagPath(Constants.SaveFileTag.GameVersion));
 
 				//Save/update the version
-				if (version != 22)
+				if (version != GameManager.Build_Version)
 				{
-					ES2.Save (22, GetTagPath (Constants.SaveFileTag.GameVersion));
+					ES2.Save (GameManager.Build_Version, GetTagPath (Constants.SaveFileTag.GameVersion));
 				}
 			}
 			else //if it doesn't exist, this is a pre-version save and we overwrite that information
 			{
-				ES2.Save (22, GetTagPath(Constants.SaveFileTag.GameVersion));
+				ES2.Save (GameManager.Build_Version, GetTagPath(Constants.SaveFileTag.GameVersion));
 			}
 					
 			//BioBits
@@ -398,8 +398,8 @@ public class SaveManager : MonoBehaviour
 	//Gets tagged save file path
 	string GetTagPath(Constants.SaveFileTag saveTag, string fileName = Default_Save_File)
 	{
-		// The tag name comes from the enum's ToString. Renaming a SaveFileTag member therefore
-		// orphans data saved under the old name.
+		// The tag is the SaveFileTag's name string. Changing that string therefore orphans data
+		// saved under the old one.
 		return fileName + "?tag=" + saveTag + "&encrypt=true&password=SAVE_FILE_PASSWORD";
 	}
 
