@@ -80,9 +80,9 @@ public static class EpicUtils
     /// The position, in the space of the rect's parent, at which the rect would sit on the world
     /// position: the value for its anchoredPosition.
     /// </summary>
-    public static Vector3 ConvertWorldPositionToLocal_Rect(Vector3 worldPosition, RectTransform localSpace)
+    public static Vector3 ConvertWorldPositionToLocal_Rect(Vector3 worldPosition, RectTransform rect)
     {
-        return ConvertWorldPositionToLocal(worldPosition, localSpace.parent);
+        return ConvertWorldPositionToLocal(worldPosition, rect.parent);
     }
 
     /// <summary>
