@@ -114,17 +114,17 @@ namespace UnityEngine
                 Type type = FindType(entry.Key);
                 Component component = type == typeof(RectTransform) ? t : obj.AddComponent(type);
                 List<FieldInfo> fields = Serialization.SerializedFields(type);
-                foreach (var value in entry.Value.AsObject())
+                foreach (var fieldEntry in entry.Value.AsObject())
                 {
-                    FieldInfo field = fields.Find(f => f.Name == value.Key || f.Name == "_" + value.Key)
-                        ?? throw new InvalidDataException(obj.name + ": " + entry.Key + " has no field " + value.Key);
+                    FieldInfo field = fields.Find(f => f.Name == fieldEntry.Key || f.Name == "_" + fieldEntry.Key)
+                        ?? throw new InvalidDataException(obj.name + ": " + entry.Key + " has no field " + fieldEntry.Key);
                     if (typeof(Object).IsAssignableFrom(field.FieldType))
                     {
-                        references.Add((component, field, value.Value));
+                        references.Add((component, field, fieldEntry.Value));
                     }
                     else
                     {
-                        field.SetValue(component, Convert(value.Value, field.FieldType));
+                        field.SetValue(component, Convert(fieldEntry.Value, field.FieldType));
                     }
                 }
                 foreach (FieldInfo field in fields)

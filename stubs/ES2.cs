@@ -12,13 +12,13 @@ public static class ES2
 {
     static void Parse(string identifier, out string path, out string tag)
     {
-        int query = identifier.IndexOf('?');
-        string file = query < 0 ? identifier : identifier.Substring(0, query);
+        int queryStart = identifier.IndexOf('?');
+        string file = queryStart < 0 ? identifier : identifier.Substring(0, queryStart);
         path = Path.Combine(Application.persistentDataPath, file);
         tag = null;
-        if (query >= 0)
+        if (queryStart >= 0)
         {
-            foreach (string setting in identifier.Substring(query + 1).Split('&'))
+            foreach (string setting in identifier.Substring(queryStart + 1).Split('&'))
             {
                 if (setting.StartsWith("tag="))
                 {
@@ -105,9 +105,9 @@ public static class ES2
         return File.ReadAllBytes(path);
     }
 
-    public static void SaveRaw(byte[] param, string identifier)
+    public static void SaveRaw(byte[] bytes, string identifier)
     {
         Parse(identifier, out string path, out _);
-        File.WriteAllBytes(path, param);
+        File.WriteAllBytes(path, bytes);
     }
 }

@@ -82,7 +82,7 @@ namespace UnityEngine
             {
                 if (pair.Key is Component from && !(from is Transform))
                 {
-                    Serialization.CopyFields(from, (Component)pair.Value, map);
+                    Serialization.CopyFields(from, pair.Value, map);
                 }
             }
             copy.name = source.name + "(Clone)";

@@ -311,7 +311,7 @@ namespace UnityEngine
             }
             for (Transform t = target.transform; t != null; t = t.parent)
             {
-                T[] handlers = Array.ConvertAll(t.gameObject.components.FindAll(c => c is T).ToArray(), c => (T)(object)c);
+                T[] handlers = t.gameObject.components.OfType<T>().ToArray();
                 if (handlers.Length > 0)
                 {
                     foreach (T handler in handlers)
